@@ -1,0 +1,38 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+using Utils = PelteVex.Utils;
+using Core;
+using CydaFen;
+using CoreEnum;
+
+public class DialogYesNo : MonoBehaviour
+{
+    public Text title;
+    public Text content;
+    public Button btnYes;
+    public Button btnNo;
+    System.Action actYes;
+    public void AddYesCB(System.Action actYes)
+    {
+        btnYes.onClick.AddListener(()=> {
+            actYes();
+        });
+    }
+    public void AddNoCB(System.Action actNo)
+    {
+        btnNo.onClick.AddListener(()=> {
+            actNo();
+        });
+
+    }
+    public void SetContent(string txt)
+    {
+        content.text = txt;
+    }
+
+    internal void SetTitle(string title)
+    {
+        this.title.text = title;
+    }
+}
