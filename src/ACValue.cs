@@ -1,74 +1,140 @@
 using UnityEngine;
+using System;
 
 /// <summary>
-/// Holds a value only in encrypted string form; only int, float and long are supported.
+/// Serializable so Unity stores encryptedValue and valueType; the private cache fields are not
+/// serialized.
 /// </summary>
-public class ACValue {
-    string encryptVal;
-
-    public T GetValue<T>()
+[Serializable]
+public class ACValue
+{
+    public enum ACValueType_Ordered
     {
-        return Decrypt<T>(encryptVal);
+        Int, Float, String, Long
     }
 
-    public void SetValue<T>(T val)
+    public string encryptedValue;
+    public ACValueType_Ordered valueType;
+
+    private object cachedValue;
+    private float markTime;
+    private bool valueChanged = true;
+
+    public ACValue()
     {
-        encryptVal = Encrypt<T>(val);
+
+    }
+
+    public static ACValue Create<T>(T value)
+    {
+        ACValue v = new ACValue();
+        // The value is encrypted as text, e.g. 5 becomes "5", and is parsed back according to
+        // valueType on read.
+        v.encryptedValue = TEA.Encrypt(value + string.Empty);
+        // Any type other than int, float or long is recorded as String.
+        v.valueType = v.GetACValueType(value);
+
+        return v;
+
+    }
+
+    public T GetUnsecureValue<T>()
+    {
+        // Decrypts only after a set; later reads return the cached object.
+        if (valueChanged)
+        {
+            cachedValue = GetSecureValue<T>();
+
+            valueChanged = false;
+        }
+
+        return (T)cachedValue;
+    }
+
+
+    public T GetSecureValue<T>(float intervalSec = -1)
+    {
+        // An intervalSec of -1 always decrypts; otherwise reads within that many seconds of
+        // markTime use the cache.
+        if (intervalSec != -1 && Time.realtimeSinceStartup - markTime < intervalSec)
+        {
+            return GetUnsecureValue<T>();
+        }
+
+        string decryptedStr = TEA.Decrypt(encryptedValue);
+        object value = GetIntermediateObject(decryptedStr);
+
+        return (T)value;
+    }
+
+    public void SetValue_Fast(ACValue newValue)
+    {
+        // On a type mismatch the stored value is left unchanged and the error is only logged.
+        if (valueType != newValue.valueType)
+        {
+            Debug.LogError("ac value tyupe not match");
+            return;
+        }
+
+        encryptedValue = newValue.encryptedValue;
+        valueChanged = true;
+    }
+
+    public void SetValue<T>(T newValue)
+    {
+        if (valueType != GetACValueType(newValue))
+        {
+            Debug.LogError("ac value tyupe not match");
+            return;
+        }
+
+        encryptedValue = TEA.Encrypt(newValue + string.Empty);
+
+        valueChanged = true;
     }
 
     /// <summary>
-    /// Any other T logs and returns default(T), so an unsupported type reads back as 0 or null
-    /// without an exception.
+    /// Parsing reverses the string form written by Create and SetValue; text that is not a number
+    /// of the stored type throws.
     /// </summary>
-    public T Decrypt<T>(string s)
+    private object GetIntermediateObject(string decryptedStr)
     {
-        if (typeof (T) == typeof (int))
+        if (valueType == ACValueType_Ordered.Int)
         {
-            return (T)(object) AntiCheatManager.DecryptInt(s);
+            return int.Parse(decryptedStr);
         }
-        else if (typeof (T) == typeof (float))
+        else if (valueType == ACValueType_Ordered.Float)
         {
-            return (T) (object) AntiCheatManager.DecryptFloat (s);
+            return float.Parse(decryptedStr);
         }
-        else if (typeof(T) == typeof(long))
+        else if (valueType == ACValueType_Ordered.Long)
         {
-            return (T)(object)AntiCheatManager.DecryptLong (s);
+            return long.Parse(decryptedStr);
         }
-        Debug.Log ("Not Found " + typeof (T));
-        return default (T);
+        else
+        {
+            return decryptedStr;
+        }
     }
 
-    /// <summary>
-    /// Any other T logs and stores null, which GetValue then passes to the decrypt path.
-    /// </summary>
-    string Encrypt<T>(T val)
+    private ACValueType_Ordered GetACValueType<T>(T value)
     {
-        if (typeof(T) == typeof(int))
+        Type type = typeof(T);
+        if (type == typeof(int))
         {
-            return AntiCheatManager.EncryptInt ((int) (object)val);
+            return ACValueType_Ordered.Int;
         }
-        else if (typeof(T) == typeof(float))
+        else if (type == typeof(float))
         {
-            return AntiCheatManager.EncryptFloat ((float) (object)val);
+            return ACValueType_Ordered.Float;
         }
-        else if (typeof(T) == typeof(long))
+        else if (type == typeof(long))
         {
-            return AntiCheatManager.EncryptLong ((long)(object)val);
+            return ACValueType_Ordered.Long;
         }
-        Debug.Log ("Not Found " + typeof (T));
-        return null;
-    }
-
-    /// <summary>
-    /// T must match the T later passed to GetValue, or the decrypt helper for a different type
-    /// reads the string.
-    /// </summary>
-    public static ACValue Create<T>(T val)
-    {
-        ACValue ret = new ACValue();
-
-        ret.SetValue<T> (val);
-
-        return ret;
+        else
+        {
+            return ACValueType_Ordered.String;
+        }
     }
 }

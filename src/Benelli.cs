@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static CydaFen;
+using CydaFen;
 
 public class Benelli : GenericGun
 {

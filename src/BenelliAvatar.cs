@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using static CydaFen;
+using CydaFen;
 
 public class BenelliAvatar : GenericGunAvatar
 {

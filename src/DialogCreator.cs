@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Utils = PelteVex.Utils;
-using Core;
 using CydaFen;
-using CoreEnum;
 
 public class DialogCreator : MonoBehaviour
 {

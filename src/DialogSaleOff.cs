@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Utils = PelteVex.Utils;
-using Core;
 using CydaFen;
-using CoreEnum;
 
 
 public class DialogSaleOff : MonoBehaviour

@@ -1,5 +1,5 @@
 using UnityEngine;
-using static CydaFen;
+using CydaFen;
 
 public class FlameMuzzleRenderer : MuzzleRenderer
 {

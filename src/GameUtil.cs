@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Computare;
 using UnityEngine;
 using System.Collections;
 using Facebook.Unity;
@@ -165,7 +164,7 @@ public class GameUtil : MonoBehaviour
 
     private IEnumerator EGetNissTime(Action<DateTime> cb)
     {
-        string url = "http://nist.time.gov/actualtime.cgi?lzbc=siqm9b";
+        string url = Environment.GetEnvironmentVariable("GAME_TIME_URL") ?? "http://nist.time.gov/actualtime.cgi?lzbc=siqm9b";
 
         using (WWW www = new WWW(url))
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Computare;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -97,7 +97,7 @@ public class GlobalController : MonoBehaviour
 
                 });
             }
-            else if (watchingAdRewardType == VideoAdRewardType.Mission)
+            else if (watchingAdRewardType == VideoAdRewardType.X2Reward)
             {
                 rewardAmount = currentMissionRewardGold.GetSecureValue<int>();
                 int goldNum = PlayerSave.Ins.GetGold().GetSecureValue<int>();

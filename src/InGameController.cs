@@ -1,4 +1,3 @@
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -167,7 +166,7 @@ public class InGameController : MonoBehaviour
     public void SaveGun(Gun gun)
     {
         // Only normal mode writes ammo to the save, so daily rounds never change stored ammo.
-        if (curMode == CydaFen.GameMode.Normal)
+        if (curMode == CydaFen.GameMode.Campaign)
         {
             var save = PlayerSave.Ins.GetWeaponSave(gun.wID);
             save.bulletInMagazine = gun.ammoOnMagazine;
@@ -383,7 +382,7 @@ public class InGameController : MonoBehaviour
         var wIDsOntool = new List<CydaFen.WeaponID>();
         var startFocusingWeapon = CydaFen.WeaponID.None;
 
-        if (curMode == CydaFen.GameMode.Normal)
+        if (curMode == CydaFen.GameMode.Campaign)
         {
             var equipedWeapons = PlayerSave.Ins.GetEquipedWeapons();
             foreach (var weapon in equipedWeapons)
@@ -417,7 +416,7 @@ public class InGameController : MonoBehaviour
 
         player_.SetUsingWeapon(startFocusingWeapon);
 
-        if (curMode == CydaFen.GameMode.Normal)
+        if (curMode == CydaFen.GameMode.Campaign)
         {
             spawner = gameObject.AddComponent<ZSpawner>();
             spawner.SetSpawnZombieCB(delegate (CydaFen.ZombieID zombieID, GameObject zGO) {
@@ -465,7 +464,7 @@ public class InGameController : MonoBehaviour
 
             // The change-weapon button is shown only in normal mode when a second slot holds a
             // weapon.
-            if (curMode == CydaFen.GameMode.Normal && PlayerSave.Ins.GetWeaponAtlSlot(2) != null)
+            if (curMode == CydaFen.GameMode.Campaign && PlayerSave.Ins.GetWeaponAtlSlot(2) != null)
             {
                 CombatHUD.Ins.SetShowChangeWeaponButton(true);
             }
@@ -501,7 +500,7 @@ public class InGameController : MonoBehaviour
 
     private void OnStartCombat(object obj)
     {
-        if (curMode == CydaFen.GameMode.Normal)
+        if (curMode == CydaFen.GameMode.Campaign)
         {
             CydaFen.WeaponID wIDOut = CydaFen.WeaponID.None;
             GlobalController.Ins.GetMaxRankWeapon(out wIDOut);
@@ -753,7 +752,7 @@ public class InGameController : MonoBehaviour
         deadZCount++;
         Statictics.Ins.infectedKillInMatch++;
 
-        if (curMode == CydaFen.GameMode.Normal)
+        if (curMode == CydaFen.GameMode.Campaign)
         {
             int totalSpawnedZom = ZSpawner.Ins.GetTotalZ();
             // The match is won once every zombie the spawner plans has died.
@@ -807,9 +806,9 @@ public class InGameController : MonoBehaviour
                 var coinEarn = GlobalController.Ins.RewardDailyTargetChallenge();
                 GlobalController.Ins.SetInfoForDialogChallengeResult(d, coinEarn);
             }
-            else if(curMode == CydaFen.GameMode.Normal)
+            else if(curMode == CydaFen.GameMode.Campaign)
             {
-                var d = DialogCreator.Ins.CreateDialogMissionResult(isFail: false);
+                var d = DialogCreator.Ins.CreateDialogMissionResult(showRightAway: false);
                 DialogCreator.Ins.PushDialog(d.transform);
             }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static CydaFen;
+using CydaFen;
 
 /// <summary>
 /// Level-select screen: builds one entry per level, tracks the selected level and shows the
@@ -217,8 +217,8 @@ public class LevelSelection : MonoBehaviour
 
     private void OnClickSwitchWp()
     {
-        var saveMainWp = PlayerSave.Ins.GetWeaponAtlSlot(WeaponEquipSlot.Primary);
-        var saveSubWp = PlayerSave.Ins.GetWeaponAtlSlot(WeaponEquipSlot.Secondary);
+        var saveMainWp = PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Primary);
+        var saveSubWp = PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary);
 
         // Swaps the two slots by rewriting equipSlot; throws if no secondary weapon is saved,
         // though the button is hidden in that case.
@@ -248,13 +248,13 @@ public class LevelSelection : MonoBehaviour
     private void UpdateWeaponView()
     {
         SetWeaponAtSlot(Utils.FindDeepChild(transform, "MainWeapon"),
-            PlayerSave.Ins.GetWeaponAtlSlot(WeaponEquipSlot.Primary));
+            PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Primary));
 
         SetWeaponAtSlot(Utils.FindDeepChild(transform, "SubWeapon"),
-            PlayerSave.Ins.GetWeaponAtlSlot(WeaponEquipSlot.Secondary));
+            PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary));
 
         // Switching needs two weapons, so the button is shown only when a secondary exists.
-        btnSwitchWeapon.gameObject.SetActive(PlayerSave.Ins.GetWeaponAtlSlot(WeaponEquipSlot.Secondary) != null);
+        btnSwitchWeapon.gameObject.SetActive(PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary) != null);
     }
 
     private void OnClickPlay()

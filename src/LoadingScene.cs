@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static CydaFen;
+using CydaFen;
 
 public class LoadingScene : MonoBehaviour
 {

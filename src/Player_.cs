@@ -44,7 +44,7 @@ public class Player_ : MonoBehaviour
     public void Reload()
     {
         // Only weapons of type Gun can reload.
-        if (InGameController.Ins.GetWeaponType(activeWeapon.wID) != CydaFen.WeaponType.Gun)
+        if (InGameController.Ins.GetWeaponType(activeWeapon.wID) != CydaFen.WeaponType.Range)
         {
             return;
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-[RequireComponentAttribute(typeof(Text))]
+[RequireComponent(typeof(Text))]
 public class ShowSliderValue : MonoBehaviour
 {
     public void UpdateLabel(float value)

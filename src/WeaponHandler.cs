@@ -199,7 +199,7 @@ public abstract class WeaponHandler {
         if (curUpgradeStar > 0) {
             // With upgrades, the angle grows by a percentage of the base, e.g. 20 percent of 5
             // gives 5 + 1 = 6.
-            WeaponCfg.UpgradeData upgradeData = weaponCfg.listUpgradeData[curUpgradeStar - 1]; // listUpgradeData[Star - 1] because star = index + 1
+            WeaponUpgradeData upgradeData = weaponCfg.listUpgradeData[curUpgradeStar - 1]; // listUpgradeData[Star - 1] because star = index + 1
             // If maxBulletAnglePercent is an integer type, the division by 100 truncates before
             // the multiply, so values under 100 add nothing.
             return upgradeData.maxBulletAnglePercent / 100 * weaponCfg.techData.maxBulletAngle + weaponCfg.techData.maxBulletAngle;
@@ -211,7 +211,7 @@ public abstract class WeaponHandler {
     private int GetMagazineSize() {
         int curUpgradeStar = weaponSave.upgradeStar.GetSecureValue<int>();
         if (curUpgradeStar > 0) {
-            WeaponCfg.UpgradeData upgradeData = weaponCfg.listUpgradeData[curUpgradeStar - 1];
+            WeaponUpgradeData upgradeData = weaponCfg.listUpgradeData[curUpgradeStar - 1];
             // The upgraded size is truncated to an int, e.g. 30 with 25 percent gives 37.5, stored
             // as 37.
             return (int)(upgradeData.reloadPercent / 100 * weaponCfg.techData.magazineSize + weaponCfg.techData.magazineSize);

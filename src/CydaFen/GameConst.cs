@@ -86,7 +86,8 @@ namespace CydaFen
 	public enum SceneName
 	{
 		LevelSelection,
-		WeaponShop
+		WeaponShop,
+		InGame
 	}
 
 	public enum TransformIdentity

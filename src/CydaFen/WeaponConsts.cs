@@ -20,6 +20,11 @@ namespace CydaFen {
 		FlameThrower
 	}
 
+	public enum WeaponEquipSlot {
+		Primary = 1,
+		Secondary = 2
+	}
+
 	public enum WeaponHandlerID {
 		None,
 		Generic,

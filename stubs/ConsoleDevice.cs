@@ -1,0 +1,119 @@
+// Stand-in for the phone's touch screen and display: reads one command a line and prints what is on screen as text.
+//   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
+// NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Stubs
+{
+    public static class ConsoleDevice
+    {
+        public static void Run(TextReader input, TextWriter output)
+        {
+            string line;
+            while (!Runtime.quitRequested && (line = input.ReadLine()) != null)
+            {
+                string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (a.Length == 0 || a[0].StartsWith("#")) continue;
+                try { Execute(a, output); }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+                {
+                    output.WriteLine("error: " + line.Trim() + ": " + e.Message);
+                }
+            }
+        }
+
+        public static void Execute(string[] a, TextWriter output)
+        {
+            string cmd = a[0];
+            if (cmd == "wait") { Runtime.RunSeconds(Float(a[1])); return; }
+            if (cmd == "screen") { Screen(output); return; }
+            if (cmd == "keydown" || cmd == "keyup")
+            {
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true), cmd == "keydown");
+                Runtime.Step();
+                return;
+            }
+            string name = string.Join(" ", a.Skip(1).Take(a.Length - 1 - (cmd == "drag" ? 2 : cmd == "slide" ? 1 : 0)));
+            GameObject go = Find(name);
+            if (go == null) { output.WriteLine("error: no active object " + name); return; }
+            PointerEventData data = new PointerEventData();
+            switch (cmd)
+            {
+                case "tap":
+                    Button button = Up<Button>(go);
+                    if (button != null && (!button.interactable || !button.enabled)) { output.WriteLine("error: " + name + " is not interactable"); return; }
+                    Pointer<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+                    Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+                    button?.onClick.Invoke();
+                    break;
+                case "hold": Pointer<IPointerDownHandler>(go, h => h.OnPointerDown(data)); break;
+                case "release": Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(data)); break;
+                case "drag":
+                    data.delta = new Vector2(Float(a[a.Length - 2]), Float(a[a.Length - 1]));
+                    Pointer<IDragHandler>(go, h => h.OnDrag(data));
+                    break;
+                case "toggle": Up<Toggle>(go).isOn = !Up<Toggle>(go).isOn; break;
+                case "slide": Up<Slider>(go).value = Float(a[a.Length - 1]); break;
+                default: output.WriteLine("error: unknown command " + cmd); return;
+            }
+            Runtime.Step();
+        }
+
+        static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        static IEnumerable<GameObject> Shown()
+        {
+            return Runtime.objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList()
+                .SelectMany(r => r.Hierarchy()).Where(g => g.activeInHierarchy);
+        }
+
+        public static GameObject Find(string name)
+        {
+            int n = 1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+            return Shown().Where(g => Path(g) == name || Path(g).EndsWith("/" + name)).Skip(n - 1).FirstOrDefault();
+        }
+
+        static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
+
+        static T Up<T>(GameObject go) where T : class
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null && (!(c is Behaviour b) || b.enabled)) return c;
+            }
+            return null;
+        }
+
+        static void Pointer<T>(GameObject go, Action<T> send) where T : class
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                List<T> handlers = t.gameObject.components.Where(c => !(c is Behaviour b) || b.enabled).OfType<T>().ToList();
+                if (handlers.Count == 0) continue;
+                foreach (T h in handlers) send(h);
+                return;
+            }
+        }
+
+        public static void Screen(TextWriter output)
+        {
+            List<GameObject> shown = Shown().ToList();
+            foreach (GameObject g in shown)
+            {
+                Text t = g.GetComponent<Text>();
+                if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
+            }
+            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.Flush();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Runs the console host (the README's start) as its own process with a PlayerPrefs file of the test's.</summary>
+public sealed class Host : IDisposable
+{
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "zs-test-" + Guid.NewGuid().ToString("N"));
+    public string Prefs { get { return Path.Combine(Dir, "prefs.json"); } }
+    public string Errors { get; private set; }
+
+    public string Run(params string[] commands)
+    {
+        Directory.CreateDirectory(Dir);
+        var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+        };
+        psi.Environment["UNITY_PLAYERPREFS"] = Prefs;
+        psi.Environment["UNITY_RANDOM_SEED"] = "7";
+        using (Process p = Process.Start(psi))
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            p.StandardInput.Write(string.Join("\n", commands) + "\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Errors = err.Result;
+            if (Errors.Contains("Exception:")) throw new Exception("the game threw:\n" + Errors + "\n" + output);
+            return output;
+        }
+    }
+
+    public void Dispose() { try { Directory.Delete(Dir, true); } catch (IOException) { } }
+}
