@@ -123,7 +123,7 @@ public class GlobalController : MonoBehaviour
 
 
         shareDialog.DisableShareBtn(!IsShareFBButtonAvailable());
-        shareDialog.SetProcess(nShared, target1.x.GetUnsecureValue<int>() - nShared);
+        shareDialog.SetProcess(nShared, target1.x.GetUnsecureValue<int>());
         shareDialog.SetShareAction(() => {
             FB.ShareLink(new Uri("https://news.zing.vn/"), string.Empty, string.Empty, null, ShareCallback);
 
