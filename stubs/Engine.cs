@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         internal bool destroyed;
         internal bool pendingDestroy;
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -42,6 +42,7 @@ namespace UnityEngine
         internal GameObject owner;
         internal bool awoken;
         public GameObject gameObject { get { return owner; } }
+        public override string name { get { return owner.name; } set { owner.name = value; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
@@ -126,7 +127,6 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
-            c.name = name;
             components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
