@@ -270,8 +270,7 @@ public class Config {
         ZombieCfg Witcher = new ZombieCfg(CydaFen.ZombieID.Witcher);
         Witcher.HP = 110;
         Witcher.dmg = 10;
-        // This assigns Jill again, not Witcher, so Witcher keeps the ZombieCfg default speed.
-        Jill.averageMoveSpeed = 3.279f;
+        Witcher.averageMoveSpeed = 3.279f;
         listZombieCfg.Add(Witcher);
 
         ZombieCfg Butcher = new ZombieCfg(CydaFen.ZombieID.Butcher);

@@ -327,7 +327,7 @@ public class GlobalController : MonoBehaviour
         int rankWID1 = 0;
         int rankWID2 = 0;
 
-        for (int i = 0; i < listWeaponCfg.Count - 1; i ++)
+        for (int i = 0; i < listWeaponCfg.Count; i ++)
         {
             if (listWeaponCfg[i].weaponID == wpSave1.id)
             {

@@ -505,11 +505,9 @@ public class InGameController : MonoBehaviour
             CydaFen.WeaponID wIDOut = CydaFen.WeaponID.None;
             GlobalController.Ins.GetMaxRankWeapon(out wIDOut);
             
-            // Every term here is numeric and not cast to float, so if GetPlayingLevel and
-            // MAX_LEVEL are both integers the division truncates and the multiplier stays 1 until
-            // the last level. For example, level 5 of 10 with MAX_Z_HP_MUL 3 gives 5/10 = 0 and a
-            // result of 1, where float math would give 0.5 * 2 + 1 = 2.
-            currentHPMul = GlobalController.Ins.GetPlayingLevel() / CydaFen.Const.MAX_LEVEL * (CydaFen.Const.MAX_Z_HP_MUL - 1) + 1;
+            // The multiplier grows from 1 toward MAX_Z_HP_MUL with the level: level 5 of 10 with
+            // MAX_Z_HP_MUL 3 gives 0.5 * 2 + 1 = 2.
+            currentHPMul = (float)GlobalController.Ins.GetPlayingLevel() / CydaFen.Const.MAX_LEVEL * (CydaFen.Const.MAX_Z_HP_MUL - 1) + 1;
 
             spawner.Begin(0.5f);
         }

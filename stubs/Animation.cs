@@ -38,6 +38,7 @@ namespace UnityEngine
     /// One state of an Animator: a trigger of the same name (or of `trigger`) enters it; a clip that does not loop goes on
     /// to `next` (the first state when empty) at its end; `exitBool` leaves it for `next` when that bool parameter is off.
     /// `speedParam` names a float parameter that scales its speed; `rootSpeed` is its forward root motion in units a second.
+    /// `events` are its clip's AnimationEvents (time in seconds, functionName, stringParameter).
     /// </summary>
     [Serializable]
     public class AnimatorState
@@ -52,6 +53,7 @@ namespace UnityEngine
         public string speedParam;
         public string exitBool;
         public float rootSpeed;
+        public List<AnimationEvent> events;
     }
 
     public struct AnimatorStateInfo
@@ -83,7 +85,7 @@ namespace UnityEngine
             {
                 string clipName = s.clip ?? s.name;
                 if (!controller.clips.Any(c => c.name == clipName))
-                    controller.clips.Add(new AnimationClip { name = clipName, length = s.length, isLooping = s.loop });
+                    controller.clips.Add(new AnimationClip { name = clipName, length = s.length, isLooping = s.loop, events = (s.events ?? new List<AnimationEvent>()).ToArray() });
             }
         }
 

@@ -479,14 +479,20 @@ namespace UnityEngine
         {
             inFrame = true;
             Input.BeginFrame();
-            List<Component> all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
-            foreach (Component c in all)
-                if (c is MonoBehaviour mb && !mb.started && mb.awoken && mb.isActiveAndEnabled)
-                {
-                    mb.started = true;
-                    object r = Send(mb, "Start");
-                    if (r is IEnumerator e) StartCoroutine(mb, e);
-                }
+            List<Component> all;
+            bool added;
+            do // scripts added or instantiated inside a Start start in the same frame, as in Unity
+            {
+                added = false;
+                all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+                foreach (Component c in all)
+                    if (c is MonoBehaviour mb && !mb.started && mb.awoken && mb.isActiveAndEnabled)
+                    {
+                        mb.started = added = true;
+                        object r = Send(mb, "Start");
+                        if (r is IEnumerator e) StartCoroutine(mb, e);
+                    }
+            } while (added);
             foreach (Component c in all)
                 if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
             StepCoroutines(false);
