@@ -28,8 +28,35 @@ public static class Scenes
             case "Main":
                 new GameObject("Creator").AddComponent<Creator>();
                 return true;
+            case "City Act 1":
+            case "Hospital Act 1":
+            case "Hospital Act 2":
+            case "Library Act 1":
+                Level(CydaFen.GameMode.Campaign);
+                return true;
+            case "DailyChallenge":
+                Level(CydaFen.GameMode.Daily);
+                return true;
             default:
                 return false;
+        }
+    }
+
+    // A level scene: the controller, the player's rig (aim receiver, camera, weapon holder) and spawn points ahead of it.
+    static void Level(CydaFen.GameMode mode)
+    {
+        new GameObject("InGameController").AddComponent<InGameController>().curMode = mode;
+        GameObject player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<FPSAimInputReceiver>();
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.transform.SetParent(player.transform, false);
+        camera.transform.localPosition = new Vector3(0, 1.6f, 0);
+        new GameObject("Container").transform.SetParent(camera.transform, false);
+        for (int i = -1; i <= 1; i++)
+        {
+            GameObject point = new GameObject("SpawnPoint") { tag = "SpawnPoint" };
+            point.transform.position = new Vector3(4 * i, 0, 12);
         }
     }
 }
