@@ -53,10 +53,7 @@ public static class Scenes
         camera.transform.SetParent(player.transform, false);
         camera.transform.localPosition = new Vector3(0, 1.6f, 0);
         new GameObject("Container").transform.SetParent(camera.transform, false);
-        for (int i = -1; i <= 1; i++)
-        {
-            GameObject point = new GameObject("SpawnPoint") { tag = "SpawnPoint" };
-            point.transform.position = new Vector3(4 * i, 0, 12);
-        }
+        foreach (float x in new[] { 0f, -3f, 3f })
+            new GameObject("SpawnPoint") { tag = "SpawnPoint" }.transform.position = new Vector3(x, 0, 12);
     }
 }

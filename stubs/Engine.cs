@@ -479,6 +479,25 @@ namespace UnityEngine
         {
             inFrame = true;
             Input.BeginFrame();
+            List<Component> all = StartPending();
+            foreach (Component c in all)
+                if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
+            StepCoroutines(false);
+            foreach (var inv in invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList()) { invokes.Remove(inv); inv.Value(); }
+            foreach (Component c in all) if (!c.destroyed && c.owner.activeInHierarchy) c.EngineUpdate();
+            Physics.UpdateTriggers();
+            frameEnd?.Invoke();
+            StepCoroutines(true);
+            foreach (Object o in toDestroy.ToList()) Destroy(o, true);
+            toDestroy.Clear();
+            frame++;
+            inFrame = false;
+            SceneManagement.SceneManager.LoadPending();
+        }
+
+        /// <summary>Calls Start on the enabled scripts not started yet: each frame, and before the scene changes.</summary>
+        internal static List<Component> StartPending()
+        {
             List<Component> all;
             bool added;
             do // scripts added or instantiated inside a Start start in the same frame, as in Unity
@@ -493,19 +512,7 @@ namespace UnityEngine
                         if (r is IEnumerator e) StartCoroutine(mb, e);
                     }
             } while (added);
-            foreach (Component c in all)
-                if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
-            StepCoroutines(false);
-            foreach (var inv in invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList()) { invokes.Remove(inv); inv.Value(); }
-            foreach (Component c in all) if (!c.destroyed && c.owner.activeInHierarchy) c.EngineUpdate();
-            Physics.UpdateTriggers();
-            frameEnd?.Invoke();
-            StepCoroutines(true);
-            foreach (Object o in toDestroy.ToList()) Destroy(o, true);
-            toDestroy.Clear();
-            frame++;
-            inFrame = false;
-            SceneManagement.SceneManager.LoadPending();
+            return all;
         }
 
         public static void RunFrames(int n) { for (int i = 0; i < n && !quitRequested; i++) Step(); }
