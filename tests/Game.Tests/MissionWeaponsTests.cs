@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 5, first half: starting a mission and using the weapons.</summary>
+public class MissionWeaponsTests
+{
+    static readonly string[] Start = { "wait 2", "tap btnPlay", "wait 3", "tap btnAnyKey", "wait 1" };
+    const string Hud = "Canvas(Clone)/InGameLayer/CombatHUD(Clone)/", Mag = Hud + "Ammo/txtAmmoInMagazine: ", Total = Hud + "Ammo/txtAmmoInTotal: ";
+
+    static string Play(Host host, params string[] commands)
+    {
+        var all = new List<string>(Start);
+        all.AddRange(commands);
+        return host.Run(all.ToArray());
+    }
+
+    /// <summary>Reads the save as PlayerSave wrote it, lets a test change it and writes it back the same way.</summary>
+    static PlayerSaveVersion1 Save(Host host, Action<PlayerSaveVersion1> edit = null)
+    {
+        var prefs = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(host.Prefs));
+        var save = JsonUtility.FromJson<PlayerSaveVersion1>((string)prefs["ZMC1PlayerSave"]);
+        if (edit == null) return save;
+        edit(save);
+        prefs["ZMC1PlayerSave"] = JsonUtility.ToJson(save);
+        File.WriteAllText(host.Prefs, JsonConvert.SerializeObject(prefs));
+        return save;
+    }
+
+    [Fact]
+    public void AMissionStartsWithTheM9Loaded()
+    {
+        using (var host = new Host())
+        {
+            string screen = host.Run("wait 2", "tap btnPlay", "wait 3", "screen", "tap btnAnyKey", "wait 1", "screen");
+            Assert.Contains("LoadingScene/Txt: Press anykey to start.", screen);
+            Assert.Contains(Mag + "7\n", screen);
+            Assert.Contains(Total + "2000\n", screen);
+            Assert.Contains("buttons: btnReload btnBuyAmmo\n", screen);
+        }
+    }
+
+    [Fact]
+    public void HoldingFireShootsUntilTheMagazineIsEmptyThenItReloadsByItself()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "hold btnFire", "wait 0.5", "release btnFire", "screen",
+                "keydown F", "wait 3", "keyup F", "screen", "wait 3.5", "screen");
+            string[] parts = screen.Split("buttons:");
+            Assert.Contains(Mag + "5\n" + Total + "2000\n", parts[0]);
+            Assert.Contains(Mag + "0\n" + Total + "2000\n", parts[1]);
+            Assert.Contains(Mag + "7\n" + Total + "1993\n", parts[2]);
+        }
+    }
+
+    [Fact]
+    public void ReloadRefillsTheMagazineAfterTheAnimation()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "tap btnFire", "wait 0.5", "tap btnFire", "wait 0.5", "tap btnReload", "wait 3", "screen",
+                "wait 0.5", "screen");
+            Assert.Contains(Mag + "5\n" + Total + "2000\n", screen);
+            Assert.Contains(Mag + "7\n" + Total + "1998\n", screen);
+        }
+    }
+
+    [Fact]
+    public void SwitchShowsTheOtherWeaponAfterTheHideAndShowAnimations()
+    {
+        using (var host = new Host())
+        {
+            host.Run("wait 1");
+            Save(host, s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.MP5, 30, 90, 2)));
+            string screen = Play(host, "screen", "tap btnChangeWeapon", "wait 1", "screen", "wait 1", "screen",
+                "keydown S", "wait 2", "screen");
+            string[] parts = screen.Split("buttons:");
+            Assert.Contains(Mag + "7\n" + Total + "2000\n", parts[0]);
+            Assert.StartsWith(" btnReload btnChangeWeapon btnBuyAmmo\n", parts[1]);
+            Assert.Contains(Mag + "7\n", parts[1]);
+            Assert.Contains(Mag + "30\n" + Total + "90\n", parts[2]);
+            Assert.Contains(Mag + "7\n" + Total + "2000\n", parts[3]);
+        }
+    }
+
+    [Fact]
+    public void BuyAmmoAddsAMagazineForItsPriceOrTellsOfTooLittleGold()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "tap btnBuyAmmo", "screen", "wait 2", "tap btnBuyAmmo", "screen");
+            Assert.Contains(Total + "2007\n" + Hud + "Ammo/txtAmmoCost: -7\n", screen);
+            Assert.Contains("Notification/txtNotification: Insufficient gold", screen);
+            PlayerSaveVersion1 save = Save(host);
+            Assert.Equal(3, save.coin.GetSecureValue<int>());
+            Assert.Equal(2007, save.listPlayerWeapons[0].bulletTotal.GetSecureValue<int>());
+        }
+    }
+}
