@@ -32,6 +32,8 @@ namespace UnityEngine
         internal float Scale { get { Vector3 s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
         internal virtual bool Raycast(Ray ray, out float t, out Vector3 normal) { t = 0; normal = Vector3.zero; return false; }
         internal virtual float Radius { get { return 0; } }
+        /// <summary>As in Unity, a ray that starts inside a collider does not hit it.</summary>
+        internal virtual bool Contains(Vector3 p) { return false; }
 
         internal static bool RaySphere(Ray ray, Vector3 c, float r, out float t, out Vector3 normal)
         {
@@ -54,6 +56,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal override float Radius { get { return radius * Scale; } }
         internal override bool Raycast(Ray ray, out float t, out Vector3 normal) { return RaySphere(ray, WorldCenter, Radius, out t, out normal); }
+        internal override bool Contains(Vector3 p) { return (p - WorldCenter).sqrMagnitude < Radius * Radius; }
     }
 
     /// <summary>Along the local y axis, as Unity's default direction.</summary>
@@ -75,6 +78,14 @@ namespace UnityEngine
                 if (RaySphere(ray, p, r, out float ti, out Vector3 ni) && ti < t) { t = ti; normal = ni; hit = true; }
             }
             return hit;
+        }
+
+        internal override bool Contains(Vector3 p)
+        {
+            float r = radius * Scale, half = Math.Max(0, height * Scale / 2 - r);
+            Vector3 axis = transform.rotation * Vector3.up, d = p - WorldCenter;
+            float along = Math.Max(-half, Math.Min(half, Vector3.Dot(d, axis)));
+            return (d - axis * along).sqrMagnitude < r * r;
         }
     }
 
@@ -107,6 +118,12 @@ namespace UnityEngine
             Vector3 n = axis == 0 ? Vector3.right * -Math.Sign(dd[0]) : axis == 1 ? Vector3.up * -Math.Sign(dd[1]) : Vector3.forward * -Math.Sign(dd[2]);
             normal = transform.rotation * n;
             return true;
+        }
+
+        internal override bool Contains(Vector3 p)
+        {
+            Vector3 o = Quaternion.Inverse(transform.rotation) * (p - WorldCenter), h = Vector3.Scale(size, transform.lossyScale) / 2;
+            return Math.Abs(o.x) < Math.Abs(h.x) && Math.Abs(o.y) < Math.Abs(h.y) && Math.Abs(o.z) < Math.Abs(h.z);
         }
     }
 
@@ -141,7 +158,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Live())
             {
-                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || c.Contains(ray.origin)) continue;
                 if (c.Raycast(ray, out float t, out Vector3 n) && t <= best)
                 {
                     best = t;

@@ -100,4 +100,62 @@ public class MissionWeaponsTests
             Assert.Equal(2007, save.listPlayerWeapons[0].bulletTotal.GetSecureValue<int>());
         }
     }
+
+    [Fact]
+    public void AReloadTakesOnlyWhatTheReserveHoldsAndNoneWhenItIsEmpty()
+    {
+        using (var host = new Host())
+        {
+            host.Run("wait 1");
+            Save(host, s => { s.listPlayerWeapons[0].bulletInMagazine.SetValue(2); s.listPlayerWeapons[0].bulletTotal.SetValue(3); });
+            string screen = Play(host, "tap btnReload", "wait 4", "screen", "hold btnFire", "wait 3", "release btnFire", "wait 4", "screen");
+            string[] parts = screen.Split("buttons:");
+            Assert.Contains(Mag + "5\n" + Total + "0\n", parts[0]);
+            Assert.Contains(Mag + "0\n" + Total + "0\n", parts[1]);
+        }
+    }
+
+    class LoadingGun : Gun
+    {
+        public int ToLoad() { return GetBulletToLoadToMag(); }
+        public bool CanReload() { return IsHaveEnoughAmmoToReload(); }
+    }
+
+    [Fact]
+    public void InfiniteAmmoFillsTheMagazineWithAnEmptyReserve()
+    {
+        var gun = new GameObject("Gun").AddComponent<LoadingGun>();
+        gun.SetProperties(CydaFen.Const.PropName_GunMagazineSize, 7);
+        gun.SetProperties(CydaFen.Const.PropName_GunAmmoOnMagazine, 2);
+        gun.SetProperties(CydaFen.Const.PropName_GunAmmoTotal, -1);
+        gun.SetProperties(CydaFen.Const.PropName_InfiniteAmmo, true);
+        Assert.True(gun.CanReload());
+        Assert.Equal(5, gun.ToLoad());
+        UnityEngine.Object.DestroyImmediate(gun.gameObject);
+    }
+
+    [Fact]
+    public void ARayHitsAsManyTargetsAsItsPierceCountAndStopsAtAWall()
+    {
+        var targets = new List<GameObject>();
+        foreach (var (layer, z) in new[] { ("Zombie", 5f), ("Zombie", 7f), ("Default", 9f), ("Zombie", 11f) })
+        {
+            var go = new GameObject("Target") { layer = LayerMask.NameToLayer(layer) };
+            go.transform.position = new Vector3(0, 0, z);
+            go.AddComponent<BoxCollider>();
+            targets.Add(go);
+        }
+        var tracer = new GameObject("Tracer").AddComponent<BulletTracer>();
+        targets.Add(tracer.gameObject);
+        typeof(BulletTracer).GetMethod("Start", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tracer, null);
+        Func<int, float[]> hits = pierce =>
+        {
+            tracer.Init(pierce);
+            return tracer.Trace(Vector3.zero, Vector3.forward).listRayCastHit.ConvertAll(h => h.point.z).ToArray();
+        };
+        Assert.Equal(new[] { 4.5f }, hits(1));
+        Assert.Equal(new[] { 4.5f, 6.5f }, hits(2));
+        Assert.Equal(new[] { 4.5f, 6.5f, 8.5f }, hits(5));
+        targets.ForEach(UnityEngine.Object.DestroyImmediate);
+    }
 }
