@@ -53,6 +53,11 @@ public static class Scenes
         camera.transform.SetParent(player.transform, false);
         camera.transform.localPosition = new Vector3(0, 1.6f, 0);
         new GameObject("Container").transform.SetParent(camera.transform, false);
+        GameObject body = new GameObject("PlayerTrigger"); // a zombie's attack trigger reaches the player through it
+        body.transform.SetParent(player.transform, false);
+        body.transform.localPosition = new Vector3(0, 1, 0);
+        body.AddComponent<SphereCollider>().isTrigger = true;
+        body.AddComponent<TriggerListener>().processor = player.transform;
         for (int i = -1; i <= 1; i++)
         {
             GameObject point = new GameObject("SpawnPoint") { tag = "SpawnPoint" };

@@ -1,5 +1,6 @@
 // Stand-in for the phone's touch screen and display: reads one command a line and prints what is on screen as text.
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
+// `screen` prints each active Text and Slider (path: text or value), then the buttons that can be tapped.
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
 using System;
 using System.Collections.Generic;
@@ -111,6 +112,8 @@ namespace Stubs
             {
                 Text t = g.GetComponent<Text>();
                 if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
+                Slider s = g.GetComponent<Slider>();
+                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
             }
             output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
             output.Flush();

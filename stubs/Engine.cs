@@ -479,20 +479,7 @@ namespace UnityEngine
         {
             inFrame = true;
             Input.BeginFrame();
-            List<Component> all;
-            bool added;
-            do // scripts added or instantiated inside a Start start in the same frame, as in Unity
-            {
-                added = false;
-                all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
-                foreach (Component c in all)
-                    if (c is MonoBehaviour mb && !mb.started && mb.awoken && mb.isActiveAndEnabled)
-                    {
-                        mb.started = added = true;
-                        object r = Send(mb, "Start");
-                        if (r is IEnumerator e) StartCoroutine(mb, e);
-                    }
-            } while (added);
+            List<Component> all = StartPending();
             foreach (Component c in all)
                 if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
             StepCoroutines(false);
@@ -506,6 +493,27 @@ namespace UnityEngine
             frame++;
             inFrame = false;
             SceneManagement.SceneManager.LoadPending();
+        }
+
+        /// <summary>Calls Start on the enabled behaviours not started yet (each frame, and before a scene change); scripts
+        /// added or instantiated inside a Start start in the same pass, as in Unity.</summary>
+        internal static List<Component> StartPending()
+        {
+            List<Component> all;
+            bool added;
+            do
+            {
+                added = false;
+                all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+                foreach (Component c in all)
+                    if (c is MonoBehaviour mb && !mb.started && mb.awoken && mb.isActiveAndEnabled)
+                    {
+                        mb.started = added = true;
+                        object r = Send(mb, "Start");
+                        if (r is IEnumerator e) StartCoroutine(mb, e);
+                    }
+            } while (added);
+            return all;
         }
 
         public static void RunFrames(int n) { for (int i = 0; i < n && !quitRequested; i++) Step(); }

@@ -153,6 +153,7 @@ namespace UnityEngine.SceneManagement
             if (pending == null) return;
             string sceneName = pending;
             pending = null;
+            Runtime.StartPending();
             foreach (GameObject go in Runtime.objects.Where(g => g.transform.parent == null && !g.dontDestroy).ToList())
                 Object.DestroyImmediate(go);
             if (sceneBuilder == null || !sceneBuilder(sceneName))
