@@ -48,7 +48,8 @@ public class Invoker: MonoBehaviour
 
         List<ActionData> listHaveInvoked = null;
 
-        foreach(var actionData in listActions){
+        // A copy is walked, since an action may call Remove (a shot zombie cancels its attack).
+        foreach(var actionData in listActions.ToArray()){
 
             // By default the delay uses unscaled time, so it keeps counting while the game is
             // paused through timeScale.
