@@ -58,10 +58,7 @@ public static class Scenes
         body.transform.localPosition = new Vector3(0, 1, 0);
         body.AddComponent<SphereCollider>().isTrigger = true;
         body.AddComponent<TriggerListener>().processor = player.transform;
-        for (int i = -1; i <= 1; i++)
-        {
-            GameObject point = new GameObject("SpawnPoint") { tag = "SpawnPoint" };
-            point.transform.position = new Vector3(4 * i, 0, 12);
-        }
+        foreach (float x in new[] { 0f, -3f, 3f })
+            new GameObject("SpawnPoint") { tag = "SpawnPoint" }.transform.position = new Vector3(x, 0, 12);
     }
 }

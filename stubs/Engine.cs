@@ -495,13 +495,12 @@ namespace UnityEngine
             SceneManagement.SceneManager.LoadPending();
         }
 
-        /// <summary>Calls Start on the enabled behaviours not started yet (each frame, and before a scene change); scripts
-        /// added or instantiated inside a Start start in the same pass, as in Unity.</summary>
+        /// <summary>Calls Start on the enabled scripts not started yet: each frame, and before the scene changes.</summary>
         internal static List<Component> StartPending()
         {
             List<Component> all;
             bool added;
-            do
+            do // scripts added or instantiated inside a Start start in the same frame, as in Unity
             {
                 added = false;
                 all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
