@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>Issue 5, second half: zombies bite, a match is won or lost, and level select shows the result and the reward.</summary>
 public class MissionEndTests
 {
-    // Level 1 spawns one Jill at the first spawn point (-4, 0, 12); a drag of -131 px turns the aim 18.4 degrees onto her path.
+    // Level 1 spawns one Jill (10 HP) at the first spawn point, straight ahead; two M9 shots (8 each) kill her.
     static readonly string[] Start = { "wait 2", "tap LevelInfo(Clone)#1", "tap btnPlay", "wait 3", "tap btnAnyKey" };
-    static readonly string[] ShootJillDead = { "drag AimArea -131 0", "wait 2", "keydown F", "keyup F", "wait 0.5", "keydown F", "keyup F", "wait 15" };
+    static readonly string[] ShootJillDead = { "wait 2", "keydown F", "keyup F", "wait 0.5", "keydown F", "keyup F", "wait 15" };
 
     static string[] Join(params string[][] parts) { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p)); }
 
