@@ -187,11 +187,15 @@ public class DailyAdsShareStoreTests
 
 /// <summary>
 /// What a purchase grants, behind the receipt validator: the game's own callback given to Purchaser.BuyProductID is
-/// called with the store's product. One game runs in this process for these tests.
+/// called with the store's product. One game runs in this process for these tests, after the tests run in parallel.
 /// </summary>
+[CollectionDefinition("in-process game", DisableParallelization = true)]
+public class InProcessGame { }
+
 [Collection("in-process game")]
 public class PurchaseGrantTests
 {
+    static int errorsBefore;
     static readonly bool booted = Boot();
 
     static bool Boot()
@@ -199,6 +203,7 @@ public class PurchaseGrantTests
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "zs-test-" + Guid.NewGuid().ToString("N") + ".json"));
         SceneManager.sceneBuilder = Scenes.Build;
         SceneManager.LoadScene("Main");
+        errorsBefore = Runtime.errors.Count; // what other tests of this process left behind
         Run("wait 2");
         return true;
     }
@@ -207,7 +212,7 @@ public class PurchaseGrantTests
     {
         var output = new StringWriter();
         ConsoleDevice.Run(new StringReader(string.Join("\n", lines)), output);
-        Assert.Empty(Runtime.errors);
+        Assert.Equal(errorsBefore, Runtime.errors.Count);
         return output.ToString();
     }
 
