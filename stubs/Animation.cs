@@ -38,6 +38,7 @@ namespace UnityEngine
     /// One state of an Animator: a trigger of the same name (or of `trigger`) enters it; a clip that does not loop goes on
     /// to `next` (the first state when empty) at its end; `exitBool` leaves it for `next` when that bool parameter is off.
     /// `speedParam` names a float parameter that scales its speed; `rootSpeed` is its forward root motion in units a second.
+    /// `pose` moves named children to local positions on entering it (a clip animating bones).
     /// `events` are its clip's AnimationEvents (time in seconds, functionName, stringParameter).
     /// </summary>
     [Serializable]
@@ -53,6 +54,7 @@ namespace UnityEngine
         public string speedParam;
         public string exitBool;
         public float rootSpeed;
+        public Dictionary<string, Vector3> pose;
         public List<AnimationEvent> events;
     }
 
@@ -121,6 +123,7 @@ namespace UnityEngine
         {
             current = s;
             time = 0;
+            if (s.pose != null) foreach (var p in s.pose) { Transform t = transform.Find(p.Key); if (t != null) t.localPosition = p.Value; }
             Fire(s, -1, 0);
         }
 

@@ -171,7 +171,8 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, ~0); }
 
-        /// <summary>Bounding spheres overlap: a trigger and another collider enter or leave each other.</summary>
+        /// <summary>Bounding spheres overlap: a trigger and another collider enter or leave each other. The project's layer
+        /// collision matrix leaves out Zombie with Zombie.</summary>
         internal static void UpdateTriggers()
         {
             List<Collider> all = Live().ToList();
@@ -182,6 +183,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (a.transform.root == b.transform.root) continue;
+                    if (a.gameObject.layer == b.gameObject.layer && a.gameObject.layer == LayerMask.NameToLayer("Zombie")) continue;
                     if ((a.WorldCenter - b.WorldCenter).magnitude <= a.Radius + b.Radius) now.Add((a, b));
                 }
             foreach (var p in now) if (!touching.Contains(p)) { Notify(p.Item1, p.Item2, "OnTriggerEnter"); }
