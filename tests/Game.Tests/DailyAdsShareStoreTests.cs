@@ -33,6 +33,58 @@ public class DailyAdsShareStoreTests
         return JsonUtility.FromJson<PlayerSaveVersion1>((string)JObject.Parse(File.ReadAllText(host.Prefs))["ZMC1PlayerSave"]);
     }
 
+    /// <summary>Opens the daily dialog, plays, and fights until bitten to death: bursts of a magazine swept over the three
+    /// spawn bearings (100 px is 14 degrees), then a reload.</summary>
+    static string[] PlayDaily()
+    {
+        var c = new List<string> { "wait 2", "tap btnDaily", "wait 2", "screen", "tap btnPlayNow", "wait 3", "tap btnAnyKey", "wait 1", "screen" };
+        for (int burst = 0; burst < 12; burst++)
+        {
+            c.Add("hold btnFire");
+            for (int sweep = 0; sweep < 4; sweep++)
+                c.AddRange(new[] { "drag AimArea 100 0", "wait 0.5", "drag AimArea -200 0", "wait 0.5", "drag AimArea 100 0", "wait 0.5" });
+            c.AddRange(new[] { "release btnFire", "tap btnReload", "wait 5" });
+        }
+        c.AddRange(new[] { "screen", "tap DialogChallengeResult(Clone)/btnQuit", "wait 2", "screen" });
+        return c.ToArray();
+    }
+
+    [Fact]
+    public void DailyChallengeFightsWithTheDailyWeaponAndPaysAReachedTargetOnce()
+    {
+        using (var host = new Host())
+        {
+            Save(host, save => save.dailyRotatingWpIdx = 2); // a new day turns it to 0: the MiniGun
+            string first = host.Run(PlayDaily()), second = host.Run(PlayDaily());
+            Assert.Contains("DialogDailyPlay(Clone)/Desc: A devastating 6-barrel machine gun", first);
+            Assert.Contains("DialogDailyPlay(Clone)/Target1/Reward: + 100\n", first);
+            Assert.Contains("CombatHUD(Clone)/Ammo/txtAmmoInMagazine: 50\n", first);
+            Assert.Contains("CombatHUD(Clone)/Ammo/txtAmmoInTotal: ∞\n", first);
+            Assert.Matches("DialogChallengeResult\\(Clone\\)/Kills: [5-9]\n", first);
+            Assert.Contains("DialogChallengeResult(Clone)/Reward: 100\n", first);
+            Assert.Contains("TopMenu/cashAmount: 110\n", first);
+            Assert.Contains("btnSaleOff/saleOffTimeRemain: ", first); // the daily weapon is not owned: its sale-off starts
+            Assert.Contains("DialogDailyPlay(Clone)/StreakDays/Day1/checkMark: played\n", second);
+            Assert.Contains("DialogDailyPlay(Clone)/Target1/checkMark: done\n", second);
+            Assert.Matches("DialogChallengeResult\\(Clone\\)/Kills: [5-9]\n", second);
+            Assert.Contains("DialogChallengeResult(Clone)/Reward: 0\n", second);
+            Assert.Equal(110, Load(host).coin.GetSecureValue<int>());
+        }
+    }
+
+    [Fact]
+    public void X2AfterAFinishedMissionPaysTheMissionGoldAgain()
+    {
+        using (var host = new Host())
+        {
+            string s = host.Run("wait 2", "tap btnPlay", "wait 3", "tap btnAnyKey", "wait 2", "keydown F", "keyup F", "wait 0.5", "keydown F",
+                "keyup F", "wait 15", "screen", "tap btnX2", "wait 1", "tap DialogMissionResult(Clone)/btnQuit", "wait 2", "screen");
+            Assert.Contains("DialogMissionResult(Clone)/Reward: Reward 3\n", s);
+            Assert.Contains("TopMenu/cashAmount: 16\n", s);
+            Assert.Equal(16, Load(host).coin.GetSecureValue<int>());
+        }
+    }
+
     [Fact]
     public void FreeGoldPaysTheTierAndTheCooldownRefusesASecondWatch()
     {
