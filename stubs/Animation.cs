@@ -75,6 +75,7 @@ namespace UnityEngine
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         AnimatorState current;
         float time;
+        List<string> triggers = new List<string>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get { if (controller == null) Build(); return controller; } }
 
@@ -97,13 +98,10 @@ namespace UnityEngine
             get { return current == null ? Vector3.zero : transform.forward * (current.rootSpeed * StateSpeed(current) * Time.deltaTime); }
         }
 
-        public void SetTrigger(string name)
-        {
-            AnimatorState s = states.FirstOrDefault(st => (st.trigger ?? st.name) == name);
-            if (s != null) Enter(s);
-        }
+        /// <summary>As in Unity, a trigger takes effect at the animator's next update, not at once.</summary>
+        public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
 
-        public void ResetTrigger(string name) { }
+        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void Play(string stateName) { AnimatorState s = states.FirstOrDefault(st => st.name == stateName); if (s != null) Enter(s); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -146,6 +144,12 @@ namespace UnityEngine
         internal override void EngineUpdate()
         {
             if (!enabled || Current == null) return;
+            foreach (string name in triggers.ToList())
+            {
+                triggers.Remove(name);
+                AnimatorState t = states.FirstOrDefault(st => (st.trigger ?? st.name) == name);
+                if (t != null) Enter(t);
+            }
             AnimatorState s = current;
             if (!string.IsNullOrEmpty(s.exitBool) && !GetBool(s.exitBool)) { EnterNext(s); return; }
             float prev = time;
