@@ -76,6 +76,6 @@ public class BenelliAvatar : GenericGunAvatar
             return true;
         }
 
-        return false;
+        return base.HandleAnimEvent(evtName);
     }
 }

@@ -88,6 +88,18 @@ public class MissionWeaponsTests
     }
 
     [Fact]
+    public void TheShotgunLoadsShellsByItselfOnceItsMagazineIsEmpty()
+    {
+        using (var host = new Host())
+        {
+            host.Run("wait 1");
+            Save(host, s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.Benelli, 2, 20, 2)));
+            string screen = Play(host, "tap btnChangeWeapon", "wait 2", "keydown F", "wait 1.5", "keyup F", "wait 5", "screen");
+            Assert.Contains(Mag + "7\n" + Total + "13\n", screen);
+        }
+    }
+
+    [Fact]
     public void BuyAmmoAddsAMagazineForItsPriceOrTellsOfTooLittleGold()
     {
         using (var host = new Host())
