@@ -1,5 +1,6 @@
 // Stand-in for the phone's touch screen and display: reads one command a line and prints what is on screen as text.
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
+//   | look NAME (what screen prints for NAME and what lies under it, with images: their sprite and colour)
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
 using System;
 using System.Collections.Generic;
@@ -46,6 +47,7 @@ namespace Stubs
             PointerEventData data = new PointerEventData();
             switch (cmd)
             {
+                case "look": Show(go.Hierarchy().Where(g => g.activeInHierarchy).ToList(), true, output); return;
                 case "tap":
                     Button button = Up<Button>(go);
                     if (button != null && (!button.interactable || !button.enabled)) { output.WriteLine("error: " + name + " is not interactable"); return; }
@@ -78,7 +80,18 @@ namespace Stubs
         {
             int n = 1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
-            return Shown().Where(g => Path(g) == name || Path(g).EndsWith("/" + name)).Skip(n - 1).FirstOrDefault();
+            else hash = -1;
+            List<GameObject> all = Shown().Where(g => Path(g) == name || Path(g).EndsWith("/" + name)).ToList();
+            if (hash > 0) return all.Skip(n - 1).FirstOrDefault();
+            // A plain NAME found in several layers (children of a root) goes to the layer drawn on top, the last one.
+            return all.GroupBy(Layer).LastOrDefault()?.First();
+        }
+
+        static Transform Layer(GameObject g)
+        {
+            Transform t = g.transform;
+            while (t.parent != null && t.parent.parent != null) t = t.parent;
+            return t;
         }
 
         static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
@@ -107,12 +120,25 @@ namespace Stubs
         public static void Screen(TextWriter output)
         {
             List<GameObject> shown = Shown().ToList();
+            Show(shown, false, output);
+            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.Flush();
+        }
+
+        static void Show(List<GameObject> shown, bool images, TextWriter output)
+        {
             foreach (GameObject g in shown)
             {
                 Text t = g.GetComponent<Text>();
                 if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
+                Slider s = g.GetComponent<Slider>();
+                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString("0.##", CultureInfo.InvariantCulture));
+                Toggle o = g.GetComponent<Toggle>();
+                if (o != null && o.enabled) output.WriteLine(Path(g) + ": " + (o.isOn ? "on" : "off"));
+                Image i = g.GetComponent<Image>();
+                if (images && i != null && i.enabled)
+                    output.WriteLine(Path(g) + ": image " + (i.sprite == null ? "-" : i.sprite.name) + " " + string.Join(",", new[] { i.color.r, i.color.g, i.color.b, i.color.a }.Select(f => f.ToString("0.##", CultureInfo.InvariantCulture))));
             }
-            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
             output.Flush();
         }
     }

@@ -142,7 +142,7 @@ namespace UnityEngine
                 return prefab;
             }
             if (type == typeof(Object))
-                type = ext == ".wav" || ext == ".ogg" || ext == ".mp3" ? typeof(AudioClip) : ext == ".mat" ? typeof(Material) : typeof(Sprite);
+                type = ext == ".wav" || ext == ".ogg" || ext == ".mp3" ? typeof(AudioClip) : ext == ".mat" ? typeof(Material) : ext == ".fbx" ? typeof(GameObject) : typeof(Sprite);
             string key = path + "|" + type.FullName;
             if (!loaded.TryGetValue(key, out Object asset))
             {
