@@ -391,6 +391,7 @@ public class GlobalController : MonoBehaviour
 			GameObject particleObj = data as GameObject;
 			Pool.putBackInPool(particleObj);
 		});
+		EventManager.registerIfNotRegister (GameEvent.OnStartCombat.ToString (), (object data) => ApplyPlayerSettings ());
 
 		InitIAP ();
 		ApplyPlayerSettings ();

@@ -1,6 +1,6 @@
 // Stand-in for the phone's touch screen and display: reads one command a line and prints what is on screen as text.
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
-//   | look NAME (what screen prints for NAME and what lies under it, with images: their sprite and colour)
+//   | look NAME (NAME's rotation, then what screen prints for NAME and what lies under it, with images: their sprite and colour)
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
 using System;
 using System.Collections.Generic;
@@ -47,7 +47,11 @@ namespace Stubs
             PointerEventData data = new PointerEventData();
             switch (cmd)
             {
-                case "look": Show(go.Hierarchy().Where(g => g.activeInHierarchy).ToList(), true, output); return;
+                case "look":
+                    Vector3 e = go.transform.eulerAngles;
+                    output.WriteLine(Path(go) + ": rotation " + string.Join(",", new[] { e.x, e.y, e.z }.Select(f => f.ToString("0.#", CultureInfo.InvariantCulture))));
+                    Show(go.Hierarchy().Where(g => g.activeInHierarchy).ToList(), true, output);
+                    return;
                 case "tap":
                     Button button = Up<Button>(go);
                     if (button != null && (!button.interactable || !button.enabled)) { output.WriteLine("error: " + name + " is not interactable"); return; }
