@@ -49,7 +49,7 @@ namespace Stubs
             {
                 case "look":
                     Vector3 e = go.transform.eulerAngles;
-                    output.WriteLine(Path(go) + ": rotation " + string.Join(",", new[] { e.x, e.y, e.z }.Select(f => f.ToString("0.#", CultureInfo.InvariantCulture))));
+                    output.WriteLine(Path(go) + ": rotation " + string.Join(",", new[] { e.x, e.y, e.z }.Select(f => (Math.Round(f, 1) + 0.0).ToString("0.#", CultureInfo.InvariantCulture))));
                     Show(go.Hierarchy().Where(g => g.activeInHierarchy).ToList(), true, output);
                     return;
                 case "tap":
