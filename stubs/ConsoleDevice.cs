@@ -1,7 +1,8 @@
 // Stand-in for the phone's touch screen and display: reads one command a line and prints what is on screen as text.
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
-//   | look NAME (NAME's rotation, then what screen prints for NAME and what lies under it, with images: their sprite and colour)
+// `screen` prints each active Text and Slider (path: text or value), then the buttons that can be tapped.
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
+// `look NAME` prints NAME's rotation, then each Text, Slider, Toggle and Image (sprite, colour) of NAME and what lies under it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,11 +48,7 @@ namespace Stubs
             PointerEventData data = new PointerEventData();
             switch (cmd)
             {
-                case "look":
-                    Vector3 e = go.transform.eulerAngles;
-                    output.WriteLine(Path(go) + ": rotation " + string.Join(",", new[] { e.x, e.y, e.z }.Select(f => (Math.Round(f, 1) + 0.0).ToString("0.#", CultureInfo.InvariantCulture))));
-                    Show(go.Hierarchy().Where(g => g.activeInHierarchy).ToList(), true, output);
-                    return;
+                case "look": Look(go, output); return;
                 case "tap":
                     Button button = Up<Button>(go);
                     if (button != null && (!button.interactable || !button.enabled)) { output.WriteLine("error: " + name + " is not interactable"); return; }
@@ -124,24 +121,35 @@ namespace Stubs
         public static void Screen(TextWriter output)
         {
             List<GameObject> shown = Shown().ToList();
-            Show(shown, false, output);
-            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
-            output.Flush();
-        }
-
-        static void Show(List<GameObject> shown, bool images, TextWriter output)
-        {
             foreach (GameObject g in shown)
             {
                 Text t = g.GetComponent<Text>();
                 if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
                 Slider s = g.GetComponent<Slider>();
-                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString("0.##", CultureInfo.InvariantCulture));
+                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
+            }
+            foreach (Toggle o in shown.Select(g => g.GetComponent<Toggle>()).Where(o => o != null && o.enabled))
+                output.WriteLine(Path(o.gameObject) + ": " + (o.isOn ? "on" : "off"));
+            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.Flush();
+        }
+
+        static string Numbers(params float[] n) { return string.Join(",", n.Select(f => (Math.Round(f, 2) + 0.0).ToString(CultureInfo.InvariantCulture))); }
+
+        static void Look(GameObject go, TextWriter output)
+        {
+            Vector3 e = go.transform.eulerAngles;
+            output.WriteLine(Path(go) + ": rotation " + Numbers(e.x, e.y, e.z));
+            foreach (GameObject g in go.Hierarchy().Where(g => g.activeInHierarchy))
+            {
+                Text t = g.GetComponent<Text>();
+                if (t != null && t.enabled) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
+                Slider s = g.GetComponent<Slider>();
+                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
                 Toggle o = g.GetComponent<Toggle>();
                 if (o != null && o.enabled) output.WriteLine(Path(g) + ": " + (o.isOn ? "on" : "off"));
                 Image i = g.GetComponent<Image>();
-                if (images && i != null && i.enabled)
-                    output.WriteLine(Path(g) + ": image " + (i.sprite == null ? "-" : i.sprite.name) + " " + string.Join(",", new[] { i.color.r, i.color.g, i.color.b, i.color.a }.Select(f => f.ToString("0.##", CultureInfo.InvariantCulture))));
+                if (i != null && i.enabled) output.WriteLine(Path(g) + ": image " + (i.sprite == null ? "-" : i.sprite.name) + " " + Numbers(i.color.r, i.color.g, i.color.b, i.color.a));
             }
             output.Flush();
         }

@@ -34,7 +34,7 @@ public class WeaponShopSettingsTests
             Assert.Contains(Shop + "Middle/WeaponName: M9\n", screen);
             Assert.Contains(Shop + "Middle/Stars/Star3: image - 0,0,0,1\n", screen);
             Assert.Contains(Shop + "DmgPropBar/Slider: ", screen);
-            Assert.Contains(Shop + "AccuracyPropBar/Slider: 0.82\n", screen);
+            Assert.Contains(Shop + "AccuracyPropBar/Slider: 0.82222223\n", screen);
             Assert.Contains(Shop + "btnFunc/Txt: Ugrade [Level 1]\n", screen);
             Assert.Contains(Shop + "AmmoInfo/AmmoAmount: 7 / 2000\n", screen);
             Assert.Contains(Items + "Status: Equiped\n", screen);
