@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -11,13 +11,14 @@ public class WeaponShopSettingsTests
     const string Shop = "Canvas(Clone)/OutSideLayer/WeaponsShop/";
     const string Items = Shop + "WeaponItemContainer/WeaponItem(Clone)/";
 
-    /// <summary>A host whose save is a new game's save holding this much gold, written as PlayerSave writes it.</summary>
-    static Host WithGold(int gold)
+    /// <summary>A host whose save is a new game's save with this gold and these weapons too, written as PlayerSave writes it.</summary>
+    static Host WithSave(int gold, params WeaponSave[] weapons)
     {
         var host = new Host();
         var save = new PlayerSaveVersion1();
         save.NewData();
         save.coin = ACValue.Create(gold);
+        save.listPlayerWeapons.AddRange(weapons);
         Directory.CreateDirectory(host.Dir);
         File.WriteAllText(host.Prefs, JsonConvert.SerializeObject(new Dictionary<string, object> {
             { "ZMC1Ver", 1 }, { "ZMC1PlayerSave", JsonUtility.ToJson(save) } }));
@@ -46,7 +47,7 @@ public class WeaponShopSettingsTests
     [Fact]
     public void BuyingAWeaponAsksTakesThePriceAndEquipsItAsSecond()
     {
-        using (var host = WithGold(500))
+        using (var host = WithSave(500))
         {
             string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1",
                 "screen", "tap btnYes", "wait 1", "screen");
@@ -61,7 +62,7 @@ public class WeaponShopSettingsTests
     [Fact]
     public void UpgradingTakesThePriceAndAddsAStarUntilMaxed()
     {
-        using (var host = WithGold(100))
+        using (var host = WithSave(100))
         {
             string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap btnFunc", "tap btnFunc", "screen",
                 "tap btnFunc", "wait 1", "screen", "look Middle/Stars", "tap btnFunc");
@@ -87,31 +88,26 @@ public class WeaponShopSettingsTests
     [Fact]
     public void NotEnoughGoldOffersTheGoldShopAndTakesNothing()
     {
-        using (var host = new Host())
+        using (var host = WithSave(5))
         {
-            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1",
-                "tap btnYes", "wait 1", "screen", "tap btnNo", "wait 1", "tap WeaponItem(Clone)#1", "tap btnBuyAmmo",
-                "tap btnFunc", "wait 1", "tap btnBuyAmmo", "wait 1", "screen");
-            Assert.Contains("DialogYesNo(Clone)/Content: You don't have enough cash. Go to shop now ?", screen);
-            Assert.DoesNotContain(Items + "Status: Owned", screen);
-            Assert.Contains(Shop + "AmmoInfo/AmmoAmount: 7 / 2007\n", screen);
+            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap btnFunc", "wait 1", "screen", "tap btnNo",
+                "tap btnBuyAmmo", "wait 1", "screen", "tap btnNo", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1", "tap btnYes", "wait 1", "screen");
+            Assert.Equal(3, Regex.Matches(screen, "DialogYesNo\\(Clone\\)/Content: You don't have enough cash. Go to shop now \\?").Count);
+            Assert.Equal(3, Regex.Matches(screen, "TopMenu/cashAmount: 5\n").Count);
             Assert.Contains(Shop + "btnFunc/Txt: Ugrade [Level 1]\n", screen);
-            Assert.Contains("TopMenu/cashAmount: 3\n", screen);
+            Assert.Contains(Shop + "AmmoInfo/AmmoAmount: 7 / 2000\n", screen);
+            Assert.DoesNotContain(Items + "Status: Owned", screen);
         }
     }
 
     [Fact]
     public void EquipDialogSwapsTheSelectedWeaponIntoASlot()
     {
-        using (var host = WithGold(500))
+        using (var host = WithSave(0, WeaponSave.Create(CydaFen.WeaponID.MP5, 30, 100, 2), WeaponSave.Create(CydaFen.WeaponID.Benelli, 7, 100)))
         {
-            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1",
-                "tap btnYes", "wait 1", "tap btnOK", "wait 1", "tap WeaponItem(Clone)#3", "tap btnFunc", "wait 1", "tap btnYes", "wait 1",
-                "screen", "tap btnYes", "wait 1", "screen", "tap btnChange1", "tap btnOK", "wait 1", "screen", "tap btnBack", "wait 2", "screen",
-                "tap btnSwitchWeapon", "screen");
-            Assert.Contains("DialogYesNo(Clone)/Content: You have successfully bought item. Do you want to equip now ?", screen);
-            Assert.Contains("buttons: btnSettings btnDaily btnTreasury btnFreeGold btnBack " + string.Join(" ", new string[10].Select(_ => "WeaponItem(Clone)"))
-                + " btnFunc btnChange1 btnChange2 btnOK\n", screen);
+            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap WeaponItem(Clone)#3", "tap btnEquip", "wait 1", "screen",
+                "tap btnChange1", "tap btnOK", "wait 1", "screen", "tap btnBack", "wait 2", "screen", "tap btnSwitchWeapon", "screen");
+            Assert.Contains(" btnFunc btnEquip btnBuyAmmo btnChange1 btnChange2 btnOK\n", screen);
             Assert.Contains(Items + "Status: Owned\n", screen);
             Assert.Contains("LevelSelection/MainWeapon/WeaponName: Benelli\nCanvas(Clone)/OutSideLayer/LevelSelection/SubWeapon/WeaponName: MP 5\n", screen);
             Assert.Contains("LevelSelection/MainWeapon/WeaponName: MP 5\nCanvas(Clone)/OutSideLayer/LevelSelection/SubWeapon/WeaponName: Benelli\n", screen);
@@ -134,7 +130,7 @@ public class WeaponShopSettingsTests
     [Fact]
     public void GoldWeaponsStarsAmmoAndSlotsAreReadBackAfterARestart()
     {
-        using (var host = WithGold(500))
+        using (var host = WithSave(500))
         {
             host.Run("wait 2", "tap btnWeapon", "wait 1", "tap btnFunc", "tap btnBuyAmmo", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1",
                 "tap btnYes", "wait 2");
@@ -143,7 +139,7 @@ public class WeaponShopSettingsTests
             Assert.Contains("TopMenu/cashAmount: 433\n", screen);
             Assert.Contains(Shop + "btnFunc/Txt: Ugrade [Level 2]\n", screen);
             Assert.Contains(Shop + "AmmoInfo/AmmoAmount: 7 / 2007\n", screen);
-            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "Status: Equiped").Count);
+            Assert.Equal(2, Regex.Matches(screen, "Status: Equiped").Count);
         }
     }
 }
