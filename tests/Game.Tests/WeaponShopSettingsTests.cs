@@ -120,10 +120,13 @@ public class WeaponShopSettingsTests
         using (var host = new Host())
         {
             host.Run("wait 2", "tap btnSettings", "wait 1", "toggle toggleAudio", "slide sliderSensitive 0.3", "tap btnQuit", "wait 2");
-            string screen = host.Run("wait 2", "tap btnSettings", "wait 1", "screen");
+            string screen = host.Run("wait 2", "tap btnSettings", "wait 1", "screen", "tap btnQuit", "wait 1",
+                "tap btnPlay", "wait 3", "tap btnAnyKey", "wait 1", "drag AimArea 100 0", "look Player");
             Assert.Contains("DialogSettings(Clone)/toggleAudio: off\n", screen);
             Assert.Contains("DialogSettings(Clone)/toggleMusic: on\n", screen);
             Assert.Contains("DialogSettings(Clone)/sliderSensitive: 0.3\n", screen);
+            // 100 px turn 0.3 * 180 / Screen.width degrees each: 4.22 (the default 0.5 gives 7.03).
+            Assert.Contains("Player: rotation 0,4.22,0\n", screen);
         }
     }
 
