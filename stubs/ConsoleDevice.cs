@@ -2,6 +2,7 @@
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
 // `screen` prints each active Text and Slider (path: text or value), then the buttons that can be tapped.
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
+// `look NAME` prints NAME's rotation, then each Text, Slider, Toggle and Image (sprite, colour) of NAME and what lies under it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,6 +48,7 @@ namespace Stubs
             PointerEventData data = new PointerEventData();
             switch (cmd)
             {
+                case "look": Look(go, output); return;
                 case "tap":
                     Button button = Up<Button>(go);
                     if (button != null && (!button.interactable || !button.enabled)) { output.WriteLine("error: " + name + " is not interactable"); return; }
@@ -79,7 +81,18 @@ namespace Stubs
         {
             int n = 1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
-            return Shown().Where(g => Path(g) == name || Path(g).EndsWith("/" + name)).Skip(n - 1).FirstOrDefault();
+            else hash = -1;
+            List<GameObject> all = Shown().Where(g => Path(g) == name || Path(g).EndsWith("/" + name)).ToList();
+            if (hash > 0) return all.Skip(n - 1).FirstOrDefault();
+            // A plain NAME found in several layers (children of a root) goes to the layer drawn on top, the last one.
+            return all.GroupBy(Layer).LastOrDefault()?.First();
+        }
+
+        static Transform Layer(GameObject g)
+        {
+            Transform t = g.transform;
+            while (t.parent != null && t.parent.parent != null) t = t.parent;
+            return t;
         }
 
         static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
@@ -115,7 +128,29 @@ namespace Stubs
                 Slider s = g.GetComponent<Slider>();
                 if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
             }
+            foreach (Toggle o in shown.Select(g => g.GetComponent<Toggle>()).Where(o => o != null && o.enabled))
+                output.WriteLine(Path(o.gameObject) + ": " + (o.isOn ? "on" : "off"));
             output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.Flush();
+        }
+
+        static string Numbers(params float[] n) { return string.Join(",", n.Select(f => (Math.Round(f, 2) + 0.0).ToString(CultureInfo.InvariantCulture))); }
+
+        static void Look(GameObject go, TextWriter output)
+        {
+            Vector3 e = go.transform.eulerAngles;
+            output.WriteLine(Path(go) + ": rotation " + Numbers(e.x, e.y, e.z));
+            foreach (GameObject g in go.Hierarchy().Where(g => g.activeInHierarchy))
+            {
+                Text t = g.GetComponent<Text>();
+                if (t != null && t.enabled) output.WriteLine(Path(g) + ": " + t.text.Replace("\n", " | "));
+                Slider s = g.GetComponent<Slider>();
+                if (s != null && s.enabled) output.WriteLine(Path(g) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
+                Toggle o = g.GetComponent<Toggle>();
+                if (o != null && o.enabled) output.WriteLine(Path(g) + ": " + (o.isOn ? "on" : "off"));
+                Image i = g.GetComponent<Image>();
+                if (i != null && i.enabled) output.WriteLine(Path(g) + ": image " + (i.sprite == null ? "-" : i.sprite.name) + " " + Numbers(i.color.r, i.color.g, i.color.b, i.color.a));
+            }
             output.Flush();
         }
     }
