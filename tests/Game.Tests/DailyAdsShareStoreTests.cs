@@ -34,7 +34,7 @@ public class DailyAdsShareStoreTests
     }
 
     /// <summary>Opens the daily dialog, plays, and fights until bitten to death: bursts of a magazine swept over the three
-    /// spawn bearings (100 px is 14 degrees), then a reload.</summary>
+    /// spawn bearings (200 px is 14 degrees at the saved sensitivity), then a reload.</summary>
     static string[] PlayDaily()
     {
         var c = new List<string> { "wait 2", "tap btnDaily", "wait 2", "screen", "tap btnPlayNow", "wait 3", "tap btnAnyKey", "wait 1", "screen" };
@@ -42,7 +42,7 @@ public class DailyAdsShareStoreTests
         {
             c.Add("hold btnFire");
             for (int sweep = 0; sweep < 4; sweep++)
-                c.AddRange(new[] { "drag AimArea 100 0", "wait 0.5", "drag AimArea -200 0", "wait 0.5", "drag AimArea 100 0", "wait 0.5" });
+                c.AddRange(new[] { "drag AimArea 200 0", "wait 0.5", "drag AimArea -400 0", "wait 0.5", "drag AimArea 200 0", "wait 0.5" });
             c.AddRange(new[] { "release btnFire", "tap btnReload", "wait 5" });
         }
         c.AddRange(new[] { "screen", "tap DialogChallengeResult(Clone)/btnQuit", "wait 2", "screen" });
