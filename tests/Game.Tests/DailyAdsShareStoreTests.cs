@@ -18,20 +18,6 @@ public class DailyAdsShareStoreTests
     static long Now { get { return DateTime.Now.TotalSeconds(); } }
     static int Today { get { return DateTime.Now.DayOfYear; } }
 
-    /// <summary>Writes a fresh save, changed by edit, as PlayerSave stores it.</summary>
-    static void Save(Host host, Action<PlayerSaveVersion1> edit)
-    {
-        var save = new PlayerSaveVersion1();
-        save.NewData();
-        edit(save);
-        Directory.CreateDirectory(host.Dir);
-        File.WriteAllText(host.Prefs, JsonConvert.SerializeObject(new Dictionary<string, object> { ["ZMC1Ver"] = 1, ["ZMC1PlayerSave"] = JsonUtility.ToJson(save) }));
-    }
-
-    static PlayerSaveVersion1 Load(Host host)
-    {
-        return JsonUtility.FromJson<PlayerSaveVersion1>((string)JObject.Parse(File.ReadAllText(host.Prefs))["ZMC1PlayerSave"]);
-    }
 
     /// <summary>Opens the daily dialog, plays, and fights until bitten to death: bursts of a magazine swept over the three
     /// spawn bearings (200 px is 14 degrees at the saved sensitivity), then a reload.</summary>
@@ -54,7 +40,7 @@ public class DailyAdsShareStoreTests
     {
         using (var host = new Host())
         {
-            Save(host, save => save.dailyRotatingWpIdx = 2); // a new day turns it to 0: the MiniGun
+            host.Save(save => save.dailyRotatingWpIdx = 2); // a new day turns it to 0: the MiniGun
             string first = host.Run(PlayDaily()), second = host.Run(PlayDaily());
             Assert.Contains("DialogDailyPlay(Clone)/Desc: A devastating 6-barrel machine gun", first);
             Assert.Contains("DialogDailyPlay(Clone)/Target1/Reward: + 100\n", first);
@@ -68,7 +54,7 @@ public class DailyAdsShareStoreTests
             Assert.Contains("DialogDailyPlay(Clone)/Target1/checkMark: done\n", second);
             Assert.Matches("DialogChallengeResult\\(Clone\\)/Kills: [5-9]\n", second);
             Assert.Contains("DialogChallengeResult(Clone)/Reward: 0\n", second);
-            Assert.Equal(110, Load(host).coin.GetSecureValue<int>());
+            Assert.Equal(110, host.Load().coin.GetSecureValue<int>());
         }
     }
 
@@ -81,7 +67,7 @@ public class DailyAdsShareStoreTests
                 "keyup F", "wait 15", "screen", "tap btnX2", "wait 1", "tap DialogMissionResult(Clone)/btnQuit", "wait 2", "screen");
             Assert.Contains("DialogMissionResult(Clone)/Reward: Reward 3\n", s);
             Assert.Contains("TopMenu/cashAmount: 16\n", s);
-            Assert.Equal(16, Load(host).coin.GetSecureValue<int>());
+            Assert.Equal(16, host.Load().coin.GetSecureValue<int>());
         }
     }
 
@@ -107,7 +93,7 @@ public class DailyAdsShareStoreTests
     {
         using (var host = new Host())
         {
-            Save(host, save => save.nextAdAvailableSec = Now + 30);
+            host.Save(save => save.nextAdAvailableSec = Now + 30);
             string s = host.Run("wait 2", "tap btnFreeGold", "wait 2", "screen", "wait 30", "screen", "tap btnWatch", "wait 2", "screen");
             Assert.Matches("btnWatch/TimeRemain: 0m 2\\ds\n", s);
             string[] buttons = s.Split('\n').Where(l => l.StartsWith("buttons:")).ToArray();
@@ -124,7 +110,7 @@ public class DailyAdsShareStoreTests
         foreach (int step in new[] { 0, 1 })
             using (var host = new Host())
             {
-                Save(host, save =>
+                host.Save(save =>
                 {
                     save.firstTimePlaySec -= 2 * 86400;
                     save.watchedVidCount = ACValue.Create(step == 0 ? 10 : 90);
@@ -150,7 +136,7 @@ public class DailyAdsShareStoreTests
     {
         using (var host = new Host())
         {
-            Save(host, save => save.firstTimePlaySec -= 2 * 86400);
+            host.Save(save => save.firstTimePlaySec -= 2 * 86400);
             string s = host.Run("wait 2", "tap btnShareFB", "wait 1", "screen", "tap btnShare", "wait 2", "screen");
             Assert.Contains("DialogFBShare(Clone)/Process: 0 / 2\n", s);
             Assert.Contains("DialogFBShare(Clone)/CurrentReward: current : 50\n", s);
@@ -173,7 +159,7 @@ public class DailyAdsShareStoreTests
             Assert.Contains("Grid/GoldPack6/TxtPrice: $5.99\n", s);
             Assert.Contains("TopMenu/cashAmount: 10\n", s);
             Assert.DoesNotContain("DialogOK", s);
-            Assert.True(Load(host).isFirstTimeCharge);
+            Assert.True(host.Load().isFirstTimeCharge);
         }
     }
 
@@ -182,13 +168,13 @@ public class DailyAdsShareStoreTests
     {
         using (var host = new Host())
         {
-            Save(host, save => { save.dailyRotatingWpIdx = 1; save.nextSaleOffSec = Now + 7200; });
+            host.Save(save => { save.dailyRotatingWpIdx = 1; save.nextSaleOffSec = Now + 7200; });
             string s = host.Run("wait 2", "screen", "tap btnSaleOff", "wait 1", "screen", "tap btnBuyNow", "wait 1", "screen");
             Assert.Matches("btnSaleOff/saleOffTimeRemain: (1h 59m 5\\d|2h 0m 0)s\n", s);
             Assert.Contains("DialogSaleOff(Clone)/TxtWeaponDesc: When bullets, shells, and explosives won't get the job done, burn it down!", s);
             Assert.Contains("DialogSaleOff(Clone)/btnBuyNow/TxtPrice: $6.99\n", s);
             Assert.DoesNotContain("DialogOK", s);
-            Assert.Single(Load(host).listPlayerWeapons);
+            Assert.Single(host.Load().listPlayerWeapons);
         }
     }
 
@@ -199,7 +185,7 @@ public class DailyAdsShareStoreTests
         foreach (int lastDay in new[] { 0, Today })
             using (var host = new Host())
             {
-                Save(host, save =>
+                host.Save(save =>
                 {
                     save.lastDayOpenDialogDaily = lastDay;
                     save.dailyRotatingWpIdx = 2;
@@ -224,10 +210,10 @@ public class DailyAdsShareStoreTests
         foreach (int streak in new[] { 1, 5 })
             using (var host = new Host())
             {
-                Save(host, save => save.dailyPlayStreak = streak);
+                host.Save(save => save.dailyPlayStreak = streak);
                 string s = host.Run("wait 2", "tap btnDaily", "wait 2", "screen", "tap btnPlayNow", "wait 3");
                 Assert.Equal(streak, s.Split("checkMark: played").Length - 1);
-                saves.Add(Load(host));
+                saves.Add(host.Load());
             }
         Assert.Equal(2, saves[0].dailyPlayStreak);
         Assert.Equal(10, saves[0].coin.GetSecureValue<int>());

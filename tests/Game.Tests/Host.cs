@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 /// <summary>Runs the console host (the README's start) as its own process with a PlayerPrefs file of the test's.</summary>
 public sealed class Host : IDisposable
@@ -29,6 +33,26 @@ public sealed class Host : IDisposable
             if (Errors.Contains("Exception:")) throw new Exception("the game threw:\n" + Errors + "\n" + output);
             return output;
         }
+    }
+
+    /// <summary>The save as PlayerSave wrote it.</summary>
+    public PlayerSaveVersion1 Load()
+    {
+        return JsonUtility.FromJson<PlayerSaveVersion1>((string)JObject.Parse(File.ReadAllText(Prefs))["ZMC1PlayerSave"]);
+    }
+
+    /// <summary>Writes the save, changed by edit, as PlayerSave stores it; with none given, a new game's save.</summary>
+    public PlayerSaveVersion1 Save(Action<PlayerSaveVersion1> edit, PlayerSaveVersion1 save = null)
+    {
+        if (save == null)
+        {
+            save = new PlayerSaveVersion1();
+            save.NewData();
+        }
+        edit(save);
+        Directory.CreateDirectory(Dir);
+        File.WriteAllText(Prefs, JsonConvert.SerializeObject(new Dictionary<string, object> { ["ZMC1Ver"] = 1, ["ZMC1PlayerSave"] = JsonUtility.ToJson(save) }));
+        return save;
     }
 
     public void Dispose() { try { Directory.Delete(Dir, true); } catch (IOException) { } }

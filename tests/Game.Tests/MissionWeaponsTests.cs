@@ -18,17 +18,6 @@ public class MissionWeaponsTests
         return host.Run(all.ToArray());
     }
 
-    /// <summary>Reads the save as PlayerSave wrote it, lets a test change it and writes it back the same way.</summary>
-    static PlayerSaveVersion1 Save(Host host, Action<PlayerSaveVersion1> edit = null)
-    {
-        var prefs = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(host.Prefs));
-        var save = JsonUtility.FromJson<PlayerSaveVersion1>((string)prefs["ZMC1PlayerSave"]);
-        if (edit == null) return save;
-        edit(save);
-        prefs["ZMC1PlayerSave"] = JsonUtility.ToJson(save);
-        File.WriteAllText(host.Prefs, JsonConvert.SerializeObject(prefs));
-        return save;
-    }
 
     [Fact]
     public void AMissionStartsWithTheM9Loaded()
@@ -75,7 +64,7 @@ public class MissionWeaponsTests
         using (var host = new Host())
         {
             host.Run("wait 1");
-            Save(host, s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.MP5, 30, 90, 2)));
+            host.Save(s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.MP5, 30, 90, 2)), host.Load());
             string screen = Play(host, "screen", "tap btnChangeWeapon", "wait 1", "screen", "wait 1", "screen",
                 "keydown S", "wait 2", "screen");
             string[] parts = screen.Split("buttons:");
@@ -93,7 +82,7 @@ public class MissionWeaponsTests
         using (var host = new Host())
         {
             host.Run("wait 1");
-            Save(host, s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.Benelli, 2, 20, 2)));
+            host.Save(s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.Benelli, 2, 20, 2)), host.Load());
             string screen = Play(host, "tap btnChangeWeapon", "wait 2", "keydown F", "wait 1.5", "keyup F", "wait 5", "screen");
             Assert.Contains(Mag + "7\n" + Total + "13\n", screen);
         }
@@ -107,7 +96,7 @@ public class MissionWeaponsTests
             string screen = Play(host, "tap btnBuyAmmo", "screen", "wait 2", "tap btnBuyAmmo", "screen");
             Assert.Contains(Total + "2007\n" + Hud + "Ammo/txtAmmoCost: -7\n", screen);
             Assert.Contains("Notification/txtNotification: Insufficient gold", screen);
-            PlayerSaveVersion1 save = Save(host);
+            PlayerSaveVersion1 save = host.Load();
             Assert.Equal(3, save.coin.GetSecureValue<int>());
             Assert.Equal(2007, save.listPlayerWeapons[0].bulletTotal.GetSecureValue<int>());
         }
@@ -119,7 +108,7 @@ public class MissionWeaponsTests
         using (var host = new Host())
         {
             host.Run("wait 1");
-            Save(host, s => { s.listPlayerWeapons[0].bulletInMagazine.SetValue(2); s.listPlayerWeapons[0].bulletTotal.SetValue(3); });
+            host.Save(s => { s.listPlayerWeapons[0].bulletInMagazine.SetValue(2); s.listPlayerWeapons[0].bulletTotal.SetValue(3); }, host.Load());
             string screen = Play(host, "tap btnReload", "wait 4", "screen", "hold btnFire", "wait 3", "release btnFire", "wait 4", "screen");
             string[] parts = screen.Split("buttons:");
             Assert.Contains(Mag + "5\n" + Total + "0\n", parts[0]);

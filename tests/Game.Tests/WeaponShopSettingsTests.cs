@@ -15,13 +15,11 @@ public class WeaponShopSettingsTests
     static Host WithSave(int gold, params WeaponSave[] weapons)
     {
         var host = new Host();
-        var save = new PlayerSaveVersion1();
-        save.NewData();
-        save.coin = ACValue.Create(gold);
-        save.listPlayerWeapons.AddRange(weapons);
-        Directory.CreateDirectory(host.Dir);
-        File.WriteAllText(host.Prefs, JsonConvert.SerializeObject(new Dictionary<string, object> {
-            { "ZMC1Ver", 1 }, { "ZMC1PlayerSave", JsonUtility.ToJson(save) } }));
+        host.Save(save =>
+        {
+            save.coin = ACValue.Create(gold);
+            save.listPlayerWeapons.AddRange(weapons);
+        });
         return host;
     }
 
