@@ -11,8 +11,6 @@ namespace UnityEngine
         public float time;
         public string functionName;
         public string stringParameter;
-        public int intParameter;
-        public float floatParameter;
     }
 
     public class AnimationClip : Object
@@ -64,8 +62,6 @@ namespace UnityEngine
         internal float time;
         public bool IsName(string name) { return state != null && state.name == name; }
         public bool IsTag(string tag) { return state != null && state.tag == tag; }
-        public float normalizedTime { get { return state == null || state.length <= 0 ? 1 : time / state.length; } }
-        public float length { get { return state == null ? 0 : state.length; } }
     }
 
     public class Animator : Behaviour
@@ -103,7 +99,6 @@ namespace UnityEngine
         /// <summary>As in Unity, a trigger takes effect at the animator's next update, not at once.</summary>
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
 
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void Play(string stateName) { AnimatorState s = states.FirstOrDefault(st => st.name == stateName); if (s != null) Enter(s); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -194,13 +189,9 @@ namespace UnityEngine
         }
 
         public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-        public bool isPlaying { get { return IsAlive(true); } }
         public void Play() { playing = true; started = Time.time; }
-        public void Play(bool withChildren) { Play(); }
         public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { Stop(); }
         public bool IsAlive(bool withChildren) { return playing && (loop || Time.time - started < duration); }
-        public bool IsAlive() { return IsAlive(true); }
         internal override void EngineEnable() { if (playOnAwake) Play(); }
     }
 
@@ -215,14 +206,10 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float volume = 1;
-        public bool playOnAwake;
-        /// <summary>What was played last, for the console and tests: no sound is made.</summary>
-        public AudioClip lastPlayed;
-        bool playing;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = clip != null; lastPlayed = clip; }
-        public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip c) { lastPlayed = c; }
+        /// <summary>No sound is made.</summary>
+        public void Play() { }
+        public void Stop() { }
+        public void PlayOneShot(AudioClip c) { }
     }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -230,7 +217,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public float fieldOfView = 60;
         public static Camera main
         {
             get
@@ -264,7 +250,5 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }

@@ -77,7 +77,6 @@ namespace UnityEngine
             MethodInfo m = Runtime.FindMethod(GetType(), methodName, 0);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines() { Runtime.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
     }
 
@@ -218,10 +217,7 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -254,14 +250,11 @@ namespace UnityEngine
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir);
         }
-
-        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 anchorMin, anchorMax, offsetMin, offsetMax, anchoredPosition;
-        public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
     }
 
@@ -297,10 +290,8 @@ namespace UnityEngine
     public static class Time
     {
         public const float step = 1f / 30f;
-        public static int frameCount { get { return Runtime.frame; } }
-        public static float deltaTime { get { return step * timeScale; } }
+        public static float deltaTime { get { return step; } }
         public static float unscaledDeltaTime { get { return step; } }
-        public static float timeScale = 1f;
         public static float time { get { return Runtime.frame * step; } }
         public static float realtimeSinceStartup { get { return Runtime.frame * step; } }
     }
@@ -308,7 +299,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Runtime.errors.Add(e); Console.Error.WriteLine("Exception: " + e); }
     }

@@ -18,7 +18,6 @@ public class LTDescr
     internal bool pingPong;
     internal LeanTweenType ease = LeanTweenType.linear;
     public int uniqueId { get; internal set; }
-    public int id { get { return uniqueId; } }
 
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
@@ -106,5 +105,4 @@ public class LeanTween
     }
 
     public static void cancel(int uniqueId) { tweens.RemoveAll(d => d.uniqueId == uniqueId); }
-    public static bool isTweening(int uniqueId) { return tweens.Any(d => d.uniqueId == uniqueId); }
 }

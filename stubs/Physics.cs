@@ -19,8 +19,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component
@@ -130,10 +128,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic = true;
-        public bool useGravity = true;
         public Vector3 velocity;
-        public float mass = 1;
-        public void AddForce(Vector3 force) { velocity = velocity + force / mass; }
+        public void AddForce(Vector3 force) { velocity = velocity + force; }
         internal override void EngineUpdate()
         {
             if (isKinematic) return;
@@ -163,7 +159,7 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * t, normal = n, distance = t };
+                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * t, normal = n };
                 }
             }
             return found;
@@ -207,8 +203,6 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool autoBraking = true;
-        public bool updatePosition = true;
-        public bool updateRotation = true;
         Vector3 destination, setVelocity;
         bool hasPath, velocitySet;
 
@@ -234,8 +228,8 @@ namespace UnityEngine.AI
             Vector3 v = velocity;
             velocitySet = false;
             if (!enabled || !hasPath || v == Vector3.zero) return;
-            if (updateRotation) transform.rotation = Quaternion.LookRotation(Flat(v));
-            if (updatePosition) transform.position = transform.position + v * Time.deltaTime;
+            transform.rotation = Quaternion.LookRotation(Flat(v));
+            transform.position = transform.position + v * Time.deltaTime;
         }
     }
 }

@@ -92,8 +92,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) ? v as string : defaultValue; }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void Save() { }
     }
 
     /// <summary>Public fields of [Serializable] classes, as Unity serializes them.</summary>
@@ -169,7 +167,6 @@ namespace UnityEngine
         public bool isDone { get { return task.IsCompleted; } }
         internal void WaitDone() { try { task.Wait(); } catch (AggregateException) { } }
         public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
-        public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
         public void Dispose() { }
     }
 

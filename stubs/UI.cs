@@ -56,13 +56,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
 
     public class Selectable : Behaviour
@@ -117,7 +115,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public float verticalNormalizedPosition;
-        public float horizontalNormalizedPosition;
     }
 }
 
@@ -139,7 +136,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>The host's part: builds the named scene's root objects; false for a scene it does not know.</summary>
         public static Func<string, bool> sceneBuilder;
 
-        public static Scene GetActiveScene() { return active; }
 
         /// <summary>As in Unity, the scene changes at the end of the frame.</summary>
         public static void LoadScene(string sceneName)
