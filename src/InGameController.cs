@@ -907,6 +907,8 @@ public class InGameController : MonoBehaviour
             ammo += wCfg.techData.magazineSize;
 
             wSave.bulletTotal.SetValue(ammo);
+            // Until the gun's first SaveGun the save and the gun keep separate counters; the gun fires from its own.
+            ((Gun)player_.GetActiveWeapon()).ammoTotal.SetValue(ammo);
             PlayerSave.Ins.ScheduleSave();
 
             CombatHUD.Ins.ShowAmmoCost(-cost);

@@ -69,11 +69,10 @@ public class Player_ : MonoBehaviour
         {
             return;
         }
-        isChangingWeapon = true;
-        // With one weapon the switch flag stays set and never clears, blocking later reloads and
-        // switches.
+        // With one weapon there is nothing to switch to, so the flag is left clear.
         if (listHoldingWeapons.Count > 1)
         {
+            isChangingWeapon = true;
             activeWeapon.Hide(() =>
             {
                 int idx = FindActiveWeaponIdx();

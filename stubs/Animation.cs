@@ -37,6 +37,8 @@ namespace UnityEngine
     /// to `next` (the first state when empty) at its end; `exitBool` leaves it for `next` when that bool parameter is off.
     /// `speedParam` names a float parameter that scales its speed; `rootSpeed` is its forward root motion in units a second.
     /// `pose` moves named children to local positions on entering it (a clip animating bones).
+    /// `playToEnd` marks a state that no trigger cuts (a reload, a hide): triggers set while it plays wait and take effect
+    /// at the end of its clip (of a cycle, when it loops), as a controller with no transition out of it before then.
     /// `events` are its clip's AnimationEvents (time in seconds, functionName, stringParameter).
     /// </summary>
     [Serializable]
@@ -52,6 +54,7 @@ namespace UnityEngine
         public string speedParam;
         public string exitBool;
         public float rootSpeed;
+        public bool playToEnd;
         public Dictionary<string, Vector3> pose;
         public List<AnimationEvent> events;
     }
@@ -144,6 +147,7 @@ namespace UnityEngine
             if (!enabled || Current == null) return;
             foreach (string name in triggers.ToList())
             {
+                if (current.playToEnd && time < current.length) break;
                 triggers.Remove(name);
                 AnimatorState t = states.FirstOrDefault(st => (st.trigger ?? st.name) == name);
                 if (t != null) Enter(t);
@@ -156,7 +160,8 @@ namespace UnityEngine
             {
                 Fire(s, prev, s.length);
                 if (current != s) return;
-                if (s.loop) { time -= s.length; Fire(s, -1, time); }
+                if (s.loop && s.playToEnd && triggers.Count > 0) time = s.length;
+                else if (s.loop) { time -= s.length; Fire(s, -1, time); }
                 else { EnterNext(s); return; }
             }
             else Fire(s, prev, time);

@@ -77,6 +77,43 @@ public class MissionWeaponsTests
     }
 
     [Fact]
+    public void AReloadStartedWhileFireIsHeldPlaysToItsEndAndFireWorksAfterIt()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "drag AimArea 3000 0", "hold btnFire", "wait 0.5", "keydown R", "wait 1", "release btnFire",
+                "wait 5", "screen", "keydown F", "keyup F", "wait 1", "screen");
+            string[] parts = screen.Split("buttons:");
+            Assert.Contains(Mag + "7\n" + Total + "1995\n", parts[0]);
+            Assert.Contains(Mag + "6\n" + Total + "1995\n", parts[1]);
+        }
+    }
+
+    [Fact]
+    public void ASwitchASecondAfterAShotEndsOnTheOtherWeaponAndSwitchesBack()
+    {
+        using (var host = new Host())
+        {
+            host.Run("wait 1");
+            host.Save(s => s.listPlayerWeapons.Add(WeaponSave.Create(CydaFen.WeaponID.MP5, 30, 90, 2)), host.Load());
+            string screen = Play(host, "keydown F", "keyup F", "wait 1.1", "keydown S", "wait 3", "screen", "keydown S", "wait 3", "screen");
+            string[] parts = screen.Split("buttons:");
+            Assert.Contains(Mag + "30\n" + Total + "90\n", parts[0]);
+            Assert.Contains(Mag + "6\n" + Total + "2000\n", parts[1]);
+        }
+    }
+
+    [Fact]
+    public void SwitchWithOneWeaponLeavesItReadyToFire()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "keydown S", "wait 1", "keydown F", "keyup F", "wait 1", "screen");
+            Assert.Contains(Mag + "6\n", screen);
+        }
+    }
+
+    [Fact]
     public void TheShotgunLoadsShellsByItselfOnceItsMagazineIsEmpty()
     {
         using (var host = new Host())
@@ -99,6 +136,16 @@ public class MissionWeaponsTests
             PlayerSaveVersion1 save = host.Load();
             Assert.Equal(3, save.coin.GetSecureValue<int>());
             Assert.Equal(2007, save.listPlayerWeapons[0].bulletTotal.GetSecureValue<int>());
+        }
+    }
+
+    [Fact]
+    public void AmmoBoughtBeforeTheFirstShotIsLoadedByTheNextReload()
+    {
+        using (var host = new Host())
+        {
+            string screen = Play(host, "tap btnBuyAmmo", "keydown F", "keyup F", "wait 2", "tap btnReload", "wait 4", "screen");
+            Assert.Contains(Mag + "7\n" + Total + "2006\n", screen);
         }
     }
 
