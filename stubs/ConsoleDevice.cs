@@ -2,6 +2,8 @@
 //   wait S | tap NAME | hold NAME | release NAME | drag NAME DX DY | toggle NAME | slide NAME V | keydown K | keyup K | screen
 // `screen` prints each active Text and Slider (path: text or value), then the buttons that can be tapped.
 // NAME is an active object's name or path (A/B); NAME#N picks the N-th active object that fits.
+// An active Image stretched over the screen (RectTransform anchors 0,0 to 1,1) takes the touches meant for anything drawn
+// before it, earlier in the hierarchy: a tap, hold, drag, toggle or slide there is refused, and `screen` leaves it out.
 // `look NAME` prints NAME's rotation, then each Text, Slider, Toggle and Image (sprite, colour) of NAME and what lies under it.
 using System;
 using System.Collections.Generic;
@@ -45,6 +47,11 @@ namespace Stubs
             string name = string.Join(" ", a.Skip(1).Take(a.Length - 1 - (cmd == "drag" ? 2 : cmd == "slide" ? 1 : 0)));
             GameObject go = Find(name);
             if (go == null) { output.WriteLine("error: no active object " + name); return; }
+            if (cmd != "look" && cmd != "release" && Shown().ToList().IndexOf(go) < Cover())
+            {
+                output.WriteLine("error: " + name + " is covered");
+                return;
+            }
             PointerEventData data = new PointerEventData();
             switch (cmd)
             {
@@ -75,6 +82,13 @@ namespace Stubs
         {
             return Runtime.objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList()
                 .SelectMany(r => r.Hierarchy()).Where(g => g.activeInHierarchy);
+        }
+
+        // The index in Shown() of the last covering image, -1 when none.
+        static int Cover()
+        {
+            return Shown().ToList().FindLastIndex(g => g.GetComponent<Image>() is Image i && i.enabled
+                && ((RectTransform)g.transform).anchorMin.Equals(Vector2.zero) && ((RectTransform)g.transform).anchorMax.Equals(Vector2.one));
         }
 
         public static GameObject Find(string name)
@@ -130,7 +144,7 @@ namespace Stubs
             }
             foreach (Toggle o in shown.Select(g => g.GetComponent<Toggle>()).Where(o => o != null && o.enabled))
                 output.WriteLine(Path(o.gameObject) + ": " + (o.isOn ? "on" : "off"));
-            output.WriteLine("buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.WriteLine("buttons: " + string.Join(" ", shown.Skip(Math.Max(Cover(), 0)).Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
             output.Flush();
         }
 

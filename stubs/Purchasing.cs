@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine.Purchasing
 {
@@ -216,12 +215,24 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Initialize answers synchronously. Prices follow the order the products were added to the
-    /// builder, like a store page listing its tiers: the product at index i costs i + 0.99 US dollars
-    /// ("$0.99", "$1.99", "$2.99", ...).
+    /// Initialize answers synchronously. Each product is served at the price the store's catalogue
+    /// holds for its store-specific id; one the catalogue lacks is served unavailable, with no price.
     /// </summary>
     public static class UnityPurchasing
     {
+        /// <summary>The store's catalogue: the game's products and their prices in US dollars.</summary>
+        private static readonly Dictionary<string, string> catalogue = new Dictionary<string, string>
+        {
+            { "gold_1dollar", "$0.99" },
+            { "gold_2dollar", "$1.99" },
+            { "gold_5dollar", "$4.99" },
+            { "gold_10dollar", "$9.99" },
+            { "gold_20dollar", "$19.99" },
+            { "gold_50dollar", "$49.99" },
+            { "gold_5dollar_saleoff", "$4.99" },
+            { "gold_10dollar_saleoff", "$9.99" }
+        };
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             if (listener == null)
@@ -238,10 +249,11 @@ namespace UnityEngine.Purchasing
                 return;
             }
             var products = new List<Product>();
-            for (int i = 0; i < builder.definitions.Count; i++)
+            foreach (ProductDefinition definition in builder.definitions)
             {
-                string price = "$" + (i + 0.99m).ToString("0.00", CultureInfo.InvariantCulture);
-                products.Add(new Product(builder.definitions[i], new ProductMetadata(price)));
+                string price;
+                bool served = catalogue.TryGetValue(definition.storeSpecificId, out price);
+                products.Add(new Product(definition, new ProductMetadata(served ? price : "")) { availableToPurchase = served });
             }
             var store = new LocalStore(listener, new ProductCollection(products));
             listener.OnInitialized(store, store);

@@ -142,8 +142,8 @@ public class DailyAdsShareStoreTests
             Assert.Contains("DialogFBShare(Clone)/CurrentReward: current : 50\n", s);
             Assert.Contains("TopMenu/cashAmount: 60\n", s);
             Assert.Contains("DialogFBShare(Clone)/Process: 1 / 2\n", s);
-            Assert.Contains("btnShare btnQuit\n", s);
-            Assert.EndsWith("btnPlay btnQuit\n", s);
+            Assert.Contains("buttons: btnShare btnQuit\n", s);
+            Assert.EndsWith("buttons: btnQuit\n", s);
         }
     }
 
@@ -156,7 +156,7 @@ public class DailyAdsShareStoreTests
             Assert.Contains("Grid/GoldPack1/Text: + 45\n", s);
             Assert.Contains("Grid/GoldPack1/TxtPrice: $0.99\n", s);
             Assert.Contains("Grid/GoldPack6/Text: + 7600\n", s);
-            Assert.Contains("Grid/GoldPack6/TxtPrice: $5.99\n", s);
+            Assert.Contains("Grid/GoldPack6/TxtPrice: $49.99\n", s);
             Assert.Contains("TopMenu/cashAmount: 10\n", s);
             Assert.DoesNotContain("DialogOK", s);
             Assert.True(host.Load().isFirstTimeCharge);
@@ -172,7 +172,7 @@ public class DailyAdsShareStoreTests
             string s = host.Run("wait 2", "screen", "tap btnSaleOff", "wait 1", "screen", "tap btnBuyNow", "wait 1", "screen");
             Assert.Matches("btnSaleOff/saleOffTimeRemain: (1h 59m 5\\d|2h 0m 0)s\n", s);
             Assert.Contains("DialogSaleOff(Clone)/TxtWeaponDesc: When bullets, shells, and explosives won't get the job done, burn it down!", s);
-            Assert.Contains("DialogSaleOff(Clone)/btnBuyNow/TxtPrice: $6.99\n", s);
+            Assert.Contains("DialogSaleOff(Clone)/btnBuyNow/TxtPrice: $4.99\n", s);
             Assert.DoesNotContain("DialogOK", s);
             Assert.Single(host.Load().listPlayerWeapons);
         }

@@ -35,7 +35,7 @@ public class MissionEndTests
     {
         using (var host = new Host())
         {
-            string screen = host.Run(Join(Start, new[] { "wait 7", "screen", "wait 14", "screen", "tap LevelInfo(Clone)#2" }));
+            string screen = host.Run(Join(Start, new[] { "wait 7", "screen", "wait 14", "screen", "tap DialogMissionResult(Clone)/btnQuit", "wait 1", "tap LevelInfo(Clone)#2" }));
             Assert.Matches(@"CombatHUD\(Clone\)/sliderHP: 0\.[1-9]\n", screen);
             Assert.Contains("DialogMissionResult(Clone)/Kills: 0\n", screen);
             Assert.Contains("DialogMissionResult(Clone)/HealthLost: 100 %\n", screen);

@@ -88,8 +88,8 @@ public class WeaponShopSettingsTests
     {
         using (var host = WithSave(5))
         {
-            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap btnFunc", "wait 1", "screen", "tap btnNo",
-                "tap btnBuyAmmo", "wait 1", "screen", "tap btnNo", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1", "tap btnYes", "wait 1", "screen");
+            string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap btnFunc", "wait 1", "screen", "tap btnNo", "wait 1",
+                "tap btnBuyAmmo", "wait 1", "screen", "tap btnNo", "wait 1", "tap WeaponItem(Clone)#2", "tap btnFunc", "wait 1", "tap btnYes", "wait 1", "screen");
             Assert.Equal(3, Regex.Matches(screen, "DialogYesNo\\(Clone\\)/Content: You don't have enough cash. Go to shop now \\?").Count);
             Assert.Equal(3, Regex.Matches(screen, "TopMenu/cashAmount: 5\n").Count);
             Assert.Contains(Shop + "btnFunc/Txt: Ugrade [Level 1]\n", screen);
@@ -105,7 +105,7 @@ public class WeaponShopSettingsTests
         {
             string screen = host.Run("wait 2", "tap btnWeapon", "wait 1", "tap WeaponItem(Clone)#3", "tap btnEquip", "wait 1", "screen",
                 "tap btnChange1", "tap btnOK", "wait 1", "screen", "tap btnBack", "wait 2", "screen", "tap btnSwitchWeapon", "screen");
-            Assert.Contains(" btnFunc btnEquip btnBuyAmmo btnChange1 btnChange2 btnOK\n", screen);
+            Assert.Contains("buttons: btnChange1 btnChange2 btnOK\n", screen);
             Assert.Contains(Items + "Status: Owned\n", screen);
             Assert.Contains("LevelSelection/MainWeapon/WeaponName: Benelli\nCanvas(Clone)/OutSideLayer/LevelSelection/SubWeapon/WeaponName: MP 5\n", screen);
             Assert.Contains("LevelSelection/MainWeapon/WeaponName: MP 5\nCanvas(Clone)/OutSideLayer/LevelSelection/SubWeapon/WeaponName: Benelli\n", screen);
