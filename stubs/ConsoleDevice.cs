@@ -47,7 +47,8 @@ namespace Stubs
             string name = string.Join(" ", a.Skip(1).Take(a.Length - 1 - (cmd == "drag" ? 2 : cmd == "slide" ? 1 : 0)));
             GameObject go = Find(name);
             if (go == null) { output.WriteLine("error: no active object " + name); return; }
-            if (cmd != "look" && cmd != "release" && Shown().ToList().IndexOf(go) < Cover())
+            List<GameObject> shown = Shown().ToList();
+            if (cmd != "look" && cmd != "release" && shown.IndexOf(go) < Cover(shown))
             {
                 output.WriteLine("error: " + name + " is covered");
                 return;
@@ -84,10 +85,10 @@ namespace Stubs
                 .SelectMany(r => r.Hierarchy()).Where(g => g.activeInHierarchy);
         }
 
-        // The index in Shown() of the last covering image, -1 when none.
-        static int Cover()
+        // The index in shown of the last covering image, -1 when none.
+        static int Cover(List<GameObject> shown)
         {
-            return Shown().ToList().FindLastIndex(g => g.GetComponent<Image>() is Image i && i.enabled
+            return shown.FindLastIndex(g => g.GetComponent<Image>() is Image i && i.enabled
                 && ((RectTransform)g.transform).anchorMin.Equals(Vector2.zero) && ((RectTransform)g.transform).anchorMax.Equals(Vector2.one));
         }
 
@@ -144,7 +145,7 @@ namespace Stubs
             }
             foreach (Toggle o in shown.Select(g => g.GetComponent<Toggle>()).Where(o => o != null && o.enabled))
                 output.WriteLine(Path(o.gameObject) + ": " + (o.isOn ? "on" : "off"));
-            output.WriteLine("buttons: " + string.Join(" ", shown.Skip(Math.Max(Cover(), 0)).Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
+            output.WriteLine("buttons: " + string.Join(" ", shown.Skip(Math.Max(Cover(shown), 0)).Where(g => g.GetComponent<Button>() is Button b && b.enabled && b.interactable).Select(g => g.name)));
             output.Flush();
         }
 
