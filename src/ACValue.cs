@@ -63,6 +63,7 @@ public class ACValue
 
         string decryptedStr = TEA.Decrypt(encryptedValue);
         object value = GetIntermediateObject(decryptedStr);
+        markTime = Time.realtimeSinceStartup;
 
         return (T)value;
     }

@@ -45,15 +45,12 @@ public class DialogSettings : MonoBehaviour
         if (listAddedAction.Contains(action)) return;
         listAddedAction.Add(action);
         UnityAction test = ()=> {
+            PlayerSave.Ins.ScheduleSave();
             action();
         };
         dicUnityActions.Add(test, action);
 
-        btnQuit.onClick.AddListener(() =>
-        {
-            PlayerSave.Ins.ScheduleSave();
-            action();
-        });
+        btnQuit.onClick.AddListener(test);
 
         Debug.Log("dicUnityActions.Count : " + dicUnityActions.Count);
     }
@@ -67,6 +64,7 @@ public class DialogSettings : MonoBehaviour
             {
                 if(((Action)item.Value) == action)
                 { 
+                    btnQuit.onClick.RemoveListener(item.Key);
                     dicUnityActions.Remove(item.Key);
                     break;
                 }

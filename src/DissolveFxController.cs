@@ -24,6 +24,11 @@ public class DissolveFxController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy(insMat);
+    }
+
     public bool IsEnd()
     {
         return m_fTime >= 1;
@@ -55,6 +60,7 @@ public class DissolveFxController : MonoBehaviour
             // dissolve is cleared first, so onFinished runs once per StartDissolve.
             dissolve = false;
             m_fTime = 1;
+            insMat.SetFloat("_Amount", m_fTime);
             if (onFinished != null)
             {
                 onFinished();

@@ -13,7 +13,7 @@ public class EventManager {
 
     /// <summary>
     /// A stored event stays in the pool until a later registration replays it; firing the same name
-    /// with storeInPool twice before that throws because the key already exists.
+    /// with storeInPool again before that replaces the stored data.
     /// </summary>
     public static void fire(string eventName , object data=null , bool storeInPool = false){
 		List<Action<object>> listListener = null;
@@ -33,7 +33,7 @@ public class EventManager {
         }
 		
 		if(storeInPool){
-			eventPool.Add(eventName , data);
+			eventPool[eventName] = data;
 		}
     }
 
@@ -61,10 +61,11 @@ public class EventManager {
 		if(eventPool.ContainsKey(eventType))
 		{
 			// A pooled event goes only to the first listener that registers after it, one frame
-			// later, and is then removed from the pool.
+			// later; it leaves the pool at once, so a second listener in the same frame gets nothing.
+			object pooledData = eventPool[eventType];
+			eventPool.Remove(eventType);
 			Invoker.invokeLaterFrame(delegate{
-				listener(eventPool[eventType]);
-				eventPool.Remove(eventType);
+				listener(pooledData);
 			});
 		}
     }

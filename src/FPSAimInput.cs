@@ -78,7 +78,7 @@ public class FPSAimInput : MonoBehaviour, IDragHandler
     public void SetSensitive(float sensitive)
     {
         this.sensitive = sensitive * 2.0f;
-        sensitiveConst = new Vector2(sensitive * 180.0f / Screen.width, sensitive * 180.0f / Screen.height);
+        sensitiveConst = new Vector2(this.sensitive * 180.0f / Screen.width, this.sensitive * 180.0f / Screen.height);
     }
 
     public void Enable(bool enable)

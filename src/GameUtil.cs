@@ -150,6 +150,8 @@ public class GameUtil : MonoBehaviour
                 networkTime = dt;
                 int elapseSeconds = (int)(Time.realtimeSinceStartup - startMarkTime);
                 var returnTime = networkTime.AddSeconds(elapseSeconds);
+                // A failed request is not kept, so the next call asks again.
+                if (dt == DateTime.MinValue) startMarkTime = -1f;
                 onReturn(returnTime);
             }));
         }
@@ -175,9 +177,10 @@ public class GameUtil : MonoBehaviour
             // Takes the value of the time="..." attribute from the reply.
             string time = Regex.Match(html, @"(?<=\btime="")[^""]*").Value;
             // The value is treated as microseconds since 1970 UTC; dividing by 1000 gives
-            // milliseconds. An empty or non-numeric match makes Convert.ToInt64 throw.
-            double milliseconds = Convert.ToInt64(time) / 1000.0;
-            dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+            // milliseconds. A failed request or a reply without a number returns DateTime.MinValue.
+            long microseconds;
+            if (long.TryParse(time, out microseconds))
+                dateTime = new DateTime(1970, 1, 1).AddMilliseconds(microseconds / 1000.0).ToLocalTime();
 
             cb(dateTime);
         }

@@ -46,7 +46,7 @@ public class GenericWeaponHandler : WeaponHandler
         var heatUpValue = weaponCfg.GetHeatUpValue();
         cd_accuracy.Heat(heatUpValue);
 
-        // Each random value in [0,1) picks a sign at 0.5 and also scales the offset.
+        // Each random value in [0,1) picks a sign at 0.5; its distance from 0.5 scales the offset.
         var directionLeft = rndValueLeft >= 0.5f ? 1 : -1;
         var directionUp = rndValueUp >= 0.5f ? 1 : -1;
 
@@ -56,9 +56,9 @@ public class GenericWeaponHandler : WeaponHandler
         atkData.listImpacPoint = new List<Vector3>();
 
         var origin = camTransform.position;
-        // Both pitch and yaw are scaled by rndValueLeft, so the two offsets share one magnitude;
-        // rndValueUp only picks the vertical sign.
-        var direction = Quaternion.Euler(directionUp * spreadSize * rndValueLeft, directionLeft * spreadSize * rndValueLeft, 0) * camTransform.forward;
+        // Yaw is scaled by how far rndValueLeft lies from 0.5 and pitch by how far rndValueUp does,
+        // so each axis gets its own offset between 0 and spreadSize.
+        var direction = Quaternion.Euler(directionUp * spreadSize * Mathf.Abs(2 * rndValueUp - 1), directionLeft * spreadSize * Mathf.Abs(2 * rndValueLeft - 1), 0) * camTransform.forward;
         var hitResult = bulletCaster.Cast(origin, direction, weaponCfg.techData.pierceCount, zombieLayer);
         atkData.listRaycastHit = hitResult;
 

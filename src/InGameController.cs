@@ -820,13 +820,13 @@ public class InGameController : MonoBehaviour
 
     public void ZombieAffectObject(ZomAffectData affectData)
     {
-        // Damage applies only while HP is above 0. The hit that takes HP to 0 or below does not
-        // end the match; the next zombie attack does.
+        // Damage applies only while HP is above 0, and HP stops at 0. The hit that takes HP to 0
+        // does not end the match; the next zombie attack does.
         if (playerStat.hp > 0)
         {
             var zCfg = Config.GetZombieCfg(affectData.zombie.GetZombieID());
             Statictics.Ins.healthLost += zCfg.dmg;
-            playerStat.hp -= zCfg.dmg;
+            playerStat.hp = Mathf.Max(playerStat.hp - zCfg.dmg, 0);
             float hpPercent = (float)playerStat.hp / (float)playerStat.maxHP;
             CombatHUD.Ins.DrawGetHit(hpPercent);
             // The int overload of Random.Range excludes the upper bound, so soundID is 1 or 2.

@@ -50,6 +50,9 @@ public class Invoker: MonoBehaviour
 
         // A copy is walked, since an action may call Remove (a shot zombie cancels its attack).
         foreach(var actionData in listActions.ToArray()){
+            // An action removed by an earlier callback this frame does not run.
+            if(!listActions.Contains(actionData))
+                continue;
 
             // By default the delay uses unscaled time, so it keeps counting while the game is
             // paused through timeScale.

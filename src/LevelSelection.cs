@@ -169,7 +169,8 @@ public class LevelSelection : MonoBehaviour
                 var glowImg = Utils.FindDeepChild(btnSaleOff.transform, "Glow").GetComponent<Image>();
                 var changeColor = glowImg.color;
 
-                LeanTween.value(0f, 0.8f, 0.8f).setOnUpdate((float newAlpha) =>
+                // Tied to the glow, so the tween ends when the screen is destroyed.
+                LeanTween.value(glowImg.gameObject, 0f, 0.8f, 0.8f).setOnUpdate((float newAlpha) =>
                 {
                     changeColor.a = newAlpha;
                     glowImg.color = changeColor;

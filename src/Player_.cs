@@ -25,14 +25,13 @@ public class Player_ : MonoBehaviour
 
     public void SetUsingWeapon(CydaFen.WeaponID id)
     {
-        // The loop returns at the match, so only weapons before the match are hidden.
+        // The matching weapon is shown and every other one is hidden.
         foreach (Weapon wp in listHoldingWeapons)
         {
             if (wp.wID == id)
             {
                 activeWeapon = wp;
                 activeWeapon.Show();
-                return;
             }
             else
             {

@@ -26,6 +26,10 @@ public class Pool : MonoBehaviour
         }
         SceneManager.sceneLoaded += OnLoadCallback;
     }
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnLoadCallback;
+    }
     void OnLoadCallback (Scene arg0, LoadSceneMode arg1)
     {
         Garbage();
@@ -159,8 +163,6 @@ public class Pool : MonoBehaviour
             pool = new List<GameObject>(num);
             dicPool.Add(res, pool);
         }
-        else
-            pool = new List<GameObject>(num);
         // Pre-creates num inactive instances under the container. With num 0, only the pool entry
         // is created.
         for (int i = 0; i < num; i++)

@@ -65,9 +65,9 @@ public class ShotGunWeaponHandler : WeaponHandler {
 		atkData.weaponTrans = this.GO.transform;
 		var shootStartPos = camTrans.position;
 
-		// Each of the 5 pellets turns the camera forward by up to currAngle on both axes; randSeed
-		// both picks one sign and scales the turn, so the offset on each axis is between 0 and
-		// currAngle.
+		// Each of the 5 pellets turns the camera forward by up to currAngle on both axes; each seed
+		// picks the sign of one axis at 0.5 and its distance from 0.5 scales that axis, so the
+		// offset on each axis is between 0 and currAngle.
 		for (int i = 0; i < 5; i++) {
 
 			var randSeed = Random.Range (0.0f, 1.0f);
@@ -76,7 +76,7 @@ public class ShotGunWeaponHandler : WeaponHandler {
 			var xVar = randSeed >= 0.5f ? 1 : -1;
 			var yVar = randRightSeed >= 0.5f ? 1 : -1;
 
-			var shootDir = Quaternion.Euler (yVar * currAngle * randSeed, xVar*currAngle * randSeed, 0) * camTrans.forward;
+			var shootDir = Quaternion.Euler (yVar * currAngle * Mathf.Abs (2 * randRightSeed - 1), xVar*currAngle * Mathf.Abs (2 * randSeed - 1), 0) * camTrans.forward;
 
 			var listGoHit = bulletCaster.Cast(shootStartPos,
 				shootDir,1,zombieLayer);

@@ -56,7 +56,7 @@ public class SoundPlayer : MonoBehaviour {
 
 	public void playSound (string soundName, bool stopSameSound = false, bool loop = false)
 	{
-		auSourceMultiple.PlayOneShot (dicSound [soundName]);
+		playSound (dicSound [soundName], loop);
 	}
 
 	public void playSound (AudioClip clip, bool loop = false)

@@ -30,6 +30,11 @@ public class Speaker : SmartBehaviour {
 
 	public void Stop ()
 	{
+		// Before Start the call is queued, like Mute.
+		if (!isStarted) {
+			SaveAction("Stop", Stop);
+			return;
+		}
 		aus.Stop ();
 	}
 
@@ -37,6 +42,12 @@ public class Speaker : SmartBehaviour {
 	{
 		if (clip == null)
 			return;
+		if (!isStarted) {
+			SaveAction("Play", () => {
+				Play(clip, loop, fade, fadeTime);
+			});
+			return;
+		}
 		if (fade) {
 			// -1 selects defaultFadeTime. Half the time fades out and half fades in, so fadeTime 2
 			// gives 1 s down and 1 s up.

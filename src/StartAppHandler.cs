@@ -40,9 +40,9 @@ public class StartAppHandler : MonoBehaviour , StartAppWrapper.VideoListener , S
 	{
 		if (this.videoAdReady == true) {
 			StartAppWrapper.showAd ();
-			// Starts loading the next video right away; the ready flag stays true until a load
-			// fails.
-			StartAppWrapper.loadAd (StartApp.StartAppWrapper.AdMode.REWARDED_VIDEO);
+			// The shown video is used up; the next one is ready once its load is received.
+			videoAdReady = false;
+			StartAppWrapper.loadAd (StartApp.StartAppWrapper.AdMode.REWARDED_VIDEO, this);
 			adStatCB (true,false);
 		}
 		else if(adLoadError == true){

@@ -10,9 +10,8 @@ public class TriggerListener : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Reports only colliders whose GameObject name contains "trigger" in any case. The other
-        // object is expected to carry a TriggerListener, and when it does, each side fires its own
-        // event for the same contact.
+        // Reports only colliders whose GameObject name contains "trigger" in any case and that carry
+        // a TriggerListener; each side fires its own event for the same contact.
         if (IsContainTriggerLis(other))
         {
             TriggerListener tlis = other.GetComponent<TriggerListener>();
@@ -43,6 +42,6 @@ public class TriggerListener : MonoBehaviour
 
     private bool IsContainTriggerLis(Collider col)
     {
-        return col.name.ToLower().Contains("trigger");
+        return col.name.ToLower().Contains("trigger") && col.GetComponent<TriggerListener>() != null;
     }
 }

@@ -169,7 +169,7 @@ public class Utils
     {
         // Drops the first three bytes, the length of a UTF-8 byte order mark. Input shorter than
         // three bytes throws.
-        string jsonString = "{" + Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3);
+        string jsonString = Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3);
         return jsonString;
     }
 

@@ -129,7 +129,8 @@ public class ZSpawner : MonoBehaviour
 
     public void ForceSpawnZ()
     {
-        // Spawns now and also starts one more timed chain.
+        // Spawns now and restarts the timed chain from here, dropping the pending step.
+        Invoker.Remove(SpawnZombie);
         SpawnZombie(null);
     }
 }

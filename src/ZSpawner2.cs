@@ -39,9 +39,10 @@ public class ZSpawner2 : MonoBehaviour
 
     public void ForceNextSpawnSpawn()
     {
-        // Cancels the pending timed spawn so the forced spawn replaces it.
-        Invoker.Remove(Spawn);
-        Spawn(countDownToSpawnZID);
+        // Cancels the pending timed spawn so the forced spawn replaces it; with none pending there
+        // is nothing to spawn.
+        if (Invoker.Remove(Spawn))
+            Spawn(countDownToSpawnZID);
     }
 
     internal void StopSpawn()

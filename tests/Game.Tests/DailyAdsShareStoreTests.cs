@@ -20,7 +20,7 @@ public class DailyAdsShareStoreTests
 
 
     /// <summary>Opens the daily dialog, plays, and fights until bitten to death: bursts of a magazine swept over the three
-    /// spawn bearings (200 px is 14 degrees at the saved sensitivity), then a reload.</summary>
+    /// spawn bearings (100 px is 14 degrees at the saved sensitivity), then a reload.</summary>
     static string[] PlayDaily()
     {
         var c = new List<string> { "wait 2", "tap btnDaily", "wait 2", "screen", "tap btnPlayNow", "wait 3", "tap btnAnyKey", "wait 1", "screen" };
@@ -28,7 +28,7 @@ public class DailyAdsShareStoreTests
         {
             c.Add("hold btnFire");
             for (int sweep = 0; sweep < 4; sweep++)
-                c.AddRange(new[] { "drag AimArea 200 0", "wait 0.5", "drag AimArea -400 0", "wait 0.5", "drag AimArea 200 0", "wait 0.5" });
+                c.AddRange(new[] { "drag AimArea 100 0", "wait 0.5", "drag AimArea -200 0", "wait 0.5", "drag AimArea 100 0", "wait 0.5" });
             c.AddRange(new[] { "release btnFire", "tap btnReload", "wait 5" });
         }
         c.AddRange(new[] { "screen", "tap DialogChallengeResult(Clone)/btnQuit", "wait 2", "screen" });
@@ -100,6 +100,17 @@ public class DailyAdsShareStoreTests
             Assert.DoesNotContain("btnWatch", buttons[0]);
             Assert.Contains("btnWatch", buttons[1]);
             Assert.Contains("DialogOK(Clone)/Content: You have received 10 \n", s);
+        }
+    }
+
+    [Fact]
+    public void FreeGoldStillOpensWhenTheTimeRequestFails()
+    {
+        using (var host = new Host { TimeUrl = "http://localhost:1/" })
+        {
+            string s = host.Run("wait 2", "tap btnFreeGold", "wait 2", "screen");
+            Assert.Contains("DialogFreeGold(Clone)/Content: Watch a short video to receive : 10\n", s);
+            Assert.Contains("buttons: btnQuit\n", s); // the loading dialog is gone
         }
     }
 

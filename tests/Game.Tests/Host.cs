@@ -12,6 +12,8 @@ public sealed class Host : IDisposable
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "zs-test-" + Guid.NewGuid().ToString("N"));
     public string Prefs { get { return Path.Combine(Dir, "prefs.json"); } }
     public string Errors { get; private set; }
+    /// <summary>The game's time server address; null starts the replacement one on this machine.</summary>
+    public string TimeUrl;
 
     public string Run(params string[] commands)
     {
@@ -22,6 +24,7 @@ public sealed class Host : IDisposable
         };
         psi.Environment["UNITY_PLAYERPREFS"] = Prefs;
         psi.Environment["UNITY_RANDOM_SEED"] = "7";
+        if (TimeUrl != null) psi.Environment["GAME_TIME_URL"] = TimeUrl;
         using (Process p = Process.Start(psi))
         {
             var err = p.StandardError.ReadToEndAsync();

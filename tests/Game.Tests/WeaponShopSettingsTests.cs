@@ -123,8 +123,8 @@ public class WeaponShopSettingsTests
             Assert.Contains("DialogSettings(Clone)/toggleAudio: off\n", screen);
             Assert.Contains("DialogSettings(Clone)/toggleMusic: on\n", screen);
             Assert.Contains("DialogSettings(Clone)/sliderSensitive: 0.3\n", screen);
-            // 100 px turn 0.3 * 180 / Screen.width degrees each: 4.22 (the default 0.5 gives 7.03).
-            Assert.Contains("Player: rotation 0,4.22,0\n", screen);
+            // 100 px turn 2 * 0.3 * 180 / Screen.width degrees each: 8.44 (the default 0.5 gives 14.06).
+            Assert.Contains("Player: rotation 0,8.44,0\n", screen);
         }
     }
 
