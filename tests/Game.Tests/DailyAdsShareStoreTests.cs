@@ -12,7 +12,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 6 through the console host: daily challenge, free gold, share, sale-off, treasury, and their rules.</summary>
+/// <summary>Daily challenge, free gold, share, sale-off, treasury, and their rules, through the console host.</summary>
 public class DailyAdsShareStoreTests
 {
     static long Now { get { return DateTime.Now.TotalSeconds(); } }

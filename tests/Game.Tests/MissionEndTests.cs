@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5, second half: zombies bite, a match is won or lost, and level select shows the result and the reward.</summary>
+/// <summary>Zombies bite, a match is won or lost, and level select shows the result and the reward.</summary>
 public class MissionEndTests
 {
     // Level 1 spawns one Jill (10 HP) at the first spawn point, straight ahead; two M9 shots (8 each) kill her.

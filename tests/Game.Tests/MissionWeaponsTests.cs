@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5, first half: starting a mission and using the weapons.</summary>
+/// <summary>Starting a mission and using the weapons.</summary>
 public class MissionWeaponsTests
 {
     static readonly string[] Start = { "wait 2", "tap btnPlay", "wait 3", "tap btnAnyKey", "wait 1" };

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: weapon shop (browse, buy, upgrade, ammo, equip), settings, progress kept across runs.</summary>
+/// <summary>Weapon shop (browse, buy, upgrade, ammo, equip), settings, progress kept across runs.</summary>
 public class WeaponShopSettingsTests
 {
     const string Shop = "Canvas(Clone)/OutSideLayer/WeaponsShop/";
