@@ -40,12 +40,12 @@ public class CoolDown
     {
         // onCool fires only when this call takes accum from above zero to zero, not on repeated
         // calls at zero.
-        bool oldCool = accum > 0;
+        bool wasHot = accum > 0;
         accum -= value;
         if (accum <= 0)
         {
             accum = 0;
-            if (oldCool && onCool != null)
+            if (wasHot && onCool != null)
             {
                 onCool();
             }
@@ -136,12 +136,12 @@ public class CoolDown2 : MonoBehaviour
 
     protected void Cool(float value, Action onCool = null)
     {
-        bool oldCool = accum > 0;
+        bool wasHot = accum > 0;
         accum -= value;
         if (accum <= 0)
         {
             accum = 0;
-            if (oldCool && onCool != null)
+            if (wasHot && onCool != null)
             {
                 onCool();
             }

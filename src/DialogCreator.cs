@@ -334,16 +334,16 @@ public class DialogCreator : MonoBehaviour
     internal DialogChallengeResult CreateDialogChallengeResult()
     {
         var prefab = ResLoader.Ins.Load<UnityEngine.Object>("UI/DialogChallengeResult", true, string.Empty);
-        DialogChallengeResult dialogMissRes = (Instantiate(prefab) as GameObject).GetComponent<DialogChallengeResult>();
-        var oriPos = dialogMissRes.transform.localPosition;
-        dialogMissRes.transform.SetParent(GetDialogLayer());
-        dialogMissRes.transform.localPosition = oriPos;
-        dialogMissRes.transform.localScale = Vector3.one;
-        dialogMissRes.AddQuitAction(() => {
-            HideDialog(dialogMissRes.transform);
+        DialogChallengeResult dialog = (Instantiate(prefab) as GameObject).GetComponent<DialogChallengeResult>();
+        var oriPos = dialog.transform.localPosition;
+        dialog.transform.SetParent(GetDialogLayer());
+        dialog.transform.localPosition = oriPos;
+        dialog.transform.localScale = Vector3.one;
+        dialog.AddQuitAction(() => {
+            HideDialog(dialog.transform);
         });
-        dialogMissRes.gameObject.SetActive(false);
-        return dialogMissRes;
+        dialog.gameObject.SetActive(false);
+        return dialog;
     }
 
     public void ShowLoadingDialog(bool show)

@@ -44,13 +44,13 @@ public class DialogSettings : MonoBehaviour
     {
         if (listAddedAction.Contains(action)) return;
         listAddedAction.Add(action);
-        UnityAction test = ()=> {
+        UnityAction quitListener = ()=> {
             PlayerSave.Ins.ScheduleSave();
             action();
         };
-        dicUnityActions.Add(test, action);
+        dicUnityActions.Add(quitListener, action);
 
-        btnQuit.onClick.AddListener(test);
+        btnQuit.onClick.AddListener(quitListener);
 
         Debug.Log("dicUnityActions.Count : " + dicUnityActions.Count);
     }

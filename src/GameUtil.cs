@@ -128,9 +128,9 @@ public class GameUtil : MonoBehaviour
         }
         else if (gameMode == CydaFen.GameMode.Campaign)
         {
-            var s = PlayerSave.Ins.GetWeaponSave(wID);
-            CombatHUD.Ins.SetAmmoInMagzine(s.bulletInMagazine.GetUnsecureValue<int>());
-            CombatHUD.Ins.SetAmmoInTotal(s.bulletTotal.GetUnsecureValue<int>());
+            var weaponSave = PlayerSave.Ins.GetWeaponSave(wID);
+            CombatHUD.Ins.SetAmmoInMagzine(weaponSave.bulletInMagazine.GetUnsecureValue<int>());
+            CombatHUD.Ins.SetAmmoInTotal(weaponSave.bulletTotal.GetUnsecureValue<int>());
         }
     }
 

@@ -41,8 +41,8 @@ public class GenericGunAvatar : GunAvatar
 			onEndReload = cb[0];
 		}
         else if (evtName == CydaFen.GameEvent.NOTIF_RenderBulletImpactFx.ToString()) {
-            List<Vector3> vector3s = data as List<Vector3>;
-            RenderBulletHole(vector3s[0], vector3s[1]);
+            List<Vector3> impactInfo = data as List<Vector3>;
+            RenderBulletHole(impactInfo[0], impactInfo[1]);
         }
 		
 	}

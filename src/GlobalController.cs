@@ -418,7 +418,7 @@ public class GlobalController : MonoBehaviour
         	DialogMissionResult dr = transDialog.GetComponent<DialogMissionResult>();
         	if (dr != null)
         	{
-				int hpRemain = (int)((float)Statictics.Ins.healthLost / Config.maxPlayerHP * 100);
+				int healthLostPercent = (int)((float)Statictics.Ins.healthLost / Config.maxPlayerHP * 100);
 				int starCount = CalStarFor(Statictics.Ins.healthLost);
 				int accuracy = 0;
 		
@@ -431,7 +431,7 @@ public class GlobalController : MonoBehaviour
 				int rewardGold = currentMissionRewardGold.GetSecureValue<int>();
                 PlayerSave.Ins.AddGold(rewardGold);
 
-                dr.SetValue(starCount, Statictics.Ins.infectedKillInMatch, hpRemain
+                dr.SetValue(starCount, Statictics.Ins.infectedKillInMatch, healthLostPercent
                     , accuracy, rewardGold);
 
 				int playingLevel = GetPlayingLevel();

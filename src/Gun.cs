@@ -69,9 +69,9 @@ public class Gun : Weapon
         else if (propName == CydaFen.Const.PropName_FireRate) {
             // Expects float[] {fireRate, animRate}; shoot anim speed = animRate / fireRate, e.g.
             // 0.5 / 0.1 plays the anim at 5x. fireRate 0 divides by zero.
-            float[] arr = (float[])value;
-            fireRate = arr[0];
-            float animRate = arr[1];
+            float[] rates = (float[])value;
+            fireRate = rates[0];
+            float animRate = rates[1];
             GunAvatar ga = avatar as GunAvatar;
             // Only stored in the avatar; GunAvatar.Start applies it to the animator, so it must be
             // set before Start.

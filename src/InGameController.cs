@@ -248,10 +248,10 @@ public class InGameController : MonoBehaviour
     {
     }
 
-    internal bool GetAmmoTotal(CydaFen.WeaponID wID)
+    internal bool HasAmmoTotal(CydaFen.WeaponID wID)
     {
         var wSave = PlayerSave.Ins.GetWeaponSave(wID);
-        // A return of true means rounds remain in reserve, despite the name.
+        // A return of true means rounds remain in reserve.
         return wSave.bulletTotal.GetSecureValue<int>(-1) > 0;
     }
 

@@ -34,19 +34,19 @@ public class Utils
     public static List<Transform> FindAllDeepChild(Transform aParent, string aName)
     {
         List<Transform> result = new List<Transform>();
-        List<Transform> bfs = new List<Transform>();
-        bfs.Add(aParent);
+        List<Transform> toVisit = new List<Transform>();
+        toVisit.Add(aParent);
 
-        while (bfs.Count > 0)
+        while (toVisit.Count > 0)
         {
             // Taking from the end makes this depth-first, and the results come in that order.
             // aParent itself is included if its name matches.
-            Transform currentNode = bfs[bfs.Count - 1];
-            bfs.RemoveAt(bfs.Count - 1);
+            Transform currentNode = toVisit[toVisit.Count - 1];
+            toVisit.RemoveAt(toVisit.Count - 1);
 
             foreach (Transform child in currentNode)
             {
-                bfs.Add(child);
+                toVisit.Add(child);
             }
 
             if (currentNode.gameObject.name == aName)
@@ -107,15 +107,15 @@ public class Utils
     {
         List<GameObject> foundGameObjects = new List<GameObject>();
 
-        List<GameObject> bfs = new List<GameObject>();
-        bfs.Add(parent);
+        List<GameObject> toVisit = new List<GameObject>();
+        toVisit.Add(parent);
 
-        while (bfs.Count > 0)
+        while (toVisit.Count > 0)
         {
             // Depth-first, as in FindAllDeepChild; the starting object is included when its tag
             // matches.
-            GameObject currentNode = bfs[bfs.Count - 1];
-            bfs.RemoveAt(bfs.Count - 1);
+            GameObject currentNode = toVisit[toVisit.Count - 1];
+            toVisit.RemoveAt(toVisit.Count - 1);
 
             if (currentNode.tag == tagName)
             {
@@ -124,7 +124,7 @@ public class Utils
 
             foreach (Transform child in currentNode.transform)
             {
-                bfs.Add(child.gameObject);
+                toVisit.Add(child.gameObject);
             }
         }
 

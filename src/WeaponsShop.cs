@@ -287,19 +287,19 @@ public class WeaponsShop : MonoBehaviour {
         }
 
         Object weaponPrefab = Mapping.GetResWeapon(weaponID);
-        GameObject o = Instantiate(weaponPrefab) as GameObject;
+        GameObject newWeapon = Instantiate(weaponPrefab) as GameObject;
 
         // The prefab's own local pose is saved before parenting, because SetParent keeps world
         // position by default and would change these values.
-        Vector3 localPos = o.transform.localPosition;
-        Vector3 localScale = o.transform.localScale;
-        Quaternion localRotation = o.transform.localRotation;
+        Vector3 localPos = newWeapon.transform.localPosition;
+        Vector3 localScale = newWeapon.transform.localScale;
+        Quaternion localRotation = newWeapon.transform.localRotation;
 
-        o.transform.SetParent(weaponContainer);
+        newWeapon.transform.SetParent(weaponContainer);
 
-        o.transform.localPosition = localPos;
-        o.transform.localScale = localScale;
-        o.transform.localRotation = localRotation;
+        newWeapon.transform.localPosition = localPos;
+        newWeapon.transform.localScale = localScale;
+        newWeapon.transform.localRotation = localRotation;
 
         //UI Update
         int upgradeStar = wSave == null ? 0 : wSave.upgradeStar.GetSecureValue<int>();

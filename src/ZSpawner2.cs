@@ -27,7 +27,7 @@ public class ZSpawner2 : MonoBehaviour
 
     public void ScheduleNextSpawn(float sec, CydaFen.ZombieID zID)
     {
-        // The ID is kept so ForceNextSpawnSpawn can spawn it immediately.
+        // The ID is kept so ForceNextSpawn can spawn it immediately.
         countDownToSpawnZID = zID;
         Invoker.invoke(Spawn, sec, zID);
     }
@@ -37,7 +37,7 @@ public class ZSpawner2 : MonoBehaviour
         return "Zombies/" + zID.ToString();
     }
 
-    public void ForceNextSpawnSpawn()
+    public void ForceNextSpawn()
     {
         // Cancels the pending timed spawn so the forced spawn replaces it; with none pending there
         // is nothing to spawn.
