@@ -25,8 +25,8 @@ public class AccuracyProcessor : MonoBehaviour
     public Vector3 GetShootDir(Vector3 lineToTransform)
     {
         // These signs are computed but not used in the result.
-        var randx = Random.Range((float) 0f, 1f);
-        var randy = Random.Range((float) 0f, 1f);
+        var randx = Random.Range(0f, 1f);
+        var randy = Random.Range(0f, 1f);
         int signx = randx >= 0.5f ? 1 : -1;
         int signy = randy >= 0.5f ? 1 : -1;
 
@@ -36,8 +36,7 @@ public class AccuracyProcessor : MonoBehaviour
         var yaw = Random.Range(-1f, 0.25f);
         var pitch = Random.Range(-1f, 1f);
 
-        var newDir = Quaternion.Euler(sigma * yaw, sigma * pitch, 0) * lineToTransform;
-        return newDir;
+        return Quaternion.Euler(sigma * yaw, sigma * pitch, 0) * lineToTransform;
     }
 
     float coolCountDown;

@@ -33,7 +33,6 @@ public class BulletTracer : MonoBehaviour
     /// </summary>
     public RayCastData Trace(Vector3 or, Vector3 dir)
     {
-        RayCastData result = null;
         int hitTimes = 0;
 
         // Create the Ray, by default the Ray look forward from the eye.
@@ -55,8 +54,7 @@ public class BulletTracer : MonoBehaviour
                 // is then already >= pierceCount.
                 if (hitTimes >= pierceCount || (1 << hit.collider.gameObject.layer) == wallLayer)
                 {
-                    result = RayCastData.Create(listRayCastHit, dir, or, hit.point);
-                    return result;
+                    return RayCastData.Create(listRayCastHit, dir, or, hit.point);
                 }
                 else
                 {
@@ -70,8 +68,7 @@ public class BulletTracer : MonoBehaviour
                 listRayCastHit.Add(hit); // Still add the "miss" ray, which has no collider.
                 // A miss ends at a fixed point 5 units along dir, which is 5 world units only when
                 // dir is normalized.
-                result = RayCastData.Create(listRayCastHit, dir, or, or + 5f * dir);
-                return result;
+                return RayCastData.Create(listRayCastHit, dir, or, or + 5f * dir);
             }
         }
     }

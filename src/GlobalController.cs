@@ -69,8 +69,7 @@ public class GlobalController : MonoBehaviour
     	int idx = PlayerSave.Ins.GetSetDailyRotatingWpIdx(-1);
     	if (idx < 0)
     		idx = 0;
-    	CydaFen.WeaponID dailyWpID = Config.listDailyWeaponID[idx];
-    	return dailyWpID;
+    	return Config.listDailyWeaponID[idx];
     }
 
     private void OnAdFinished(ShowResult result)

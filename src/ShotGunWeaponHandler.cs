@@ -47,12 +47,8 @@ public class ShotGunWeaponHandler : WeaponHandler {
 		//render bullet from barrel to targeted direction with gradually acc bullets
 		var camTrans = Camera.main.transform;
 
-		float heatUpVal = -1;
-
-        heatUpVal = weaponCfg.GetHeatUpValue();
-
 		// The heat is added before the angle is read, so even the first shot gets some spread.
-		cd_accuracy.Heat(heatUpVal);
+		cd_accuracy.Heat(weaponCfg.GetHeatUpValue());
 
 		var currAngle = cd_accuracy.GetValue ();
 

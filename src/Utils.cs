@@ -94,13 +94,9 @@ public class Utils
 
     public static string PaddingZero(int numToPad, int totalDigit)
     {
-        string result = "";
-
         // "D" pads but never truncates, and a minus sign goes before the padding: -5 with 3 digits
         // gives "-005".
-        result = numToPad.ToString("D" + totalDigit);
-
-        return result;
+        return numToPad.ToString("D" + totalDigit);
     }
 
     internal static List<GameObject> FindGameObjectsWithTag(GameObject parent, string tagName)
@@ -133,11 +129,7 @@ public class Utils
 
     public static string PaddingZero(long numToPad, int totalDigit)
     {
-        string result = "";
-
-        result = numToPad.ToString("D" + totalDigit);
-
-        return result;
+        return numToPad.ToString("D" + totalDigit);
     }
 
     internal static int GetCurrentDayOfYear()
@@ -406,8 +398,7 @@ public class Utils
     {
         string goName = (name == string.Empty) ? typeof(T).Name : name;
         GameObject go = new GameObject(goName);
-        T b = go.AddComponent<T>();
-        return b;
+        return go.AddComponent<T>();
     }
 
     /// <summary>

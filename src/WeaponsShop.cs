@@ -308,7 +308,7 @@ public class WeaponsShop : MonoBehaviour {
         Slider slideDmg = Utils.FindDeepChild(this.dmgPropBar, "Slider").GetComponent<Slider>();
         // The bar is damage as a share of the largest damage. For example, 50 of a maximum of 100
         // gives 0.5.
-        float sValDmg = (float)(dmg / maxDmg);
+        float sValDmg = dmg / maxDmg;
         float valDmg = 0f;
         slideDmg.value = sValDmg + valDmg;
 
