@@ -318,8 +318,8 @@ public class GlobalController : MonoBehaviour
 
     internal int GetMaxRankWeapon(out WeaponID maxRankWID)
     {
-        WeaponSave wpSave1 = PlayerSave.Ins.GetWeaponAtlSlot(1);
-        WeaponSave wpSave2 = PlayerSave.Ins.GetWeaponAtlSlot(2);
+        WeaponSave wpSave1 = PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Primary);
+        WeaponSave wpSave2 = PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary);
 
         List<WeaponCfg> listWeaponCfg = Config.GetListWeaponCfg();
 
@@ -573,15 +573,15 @@ public class GlobalController : MonoBehaviour
 			}
 		}
 
-        WeaponCfg wpCfg = Config.GetWeaponCfg(PlayerSave.Ins.GetWeaponAtlSlot(1).id);
+        WeaponCfg wpCfg = Config.GetWeaponCfg(PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Primary).id);
         float rewardByCost = (float)wpCfg.ammoPrice.GetSecureValue<int>() / wpCfg.techData.magazineSize;
 
 		float selectedRewardByCost = rewardByCost;
 		int selectedMagazineSize = wpCfg.techData.magazineSize;
 
-		if (PlayerSave.Ins.GetWeaponAtlSlot(2) != null)
+		if (PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary) != null)
 		{
-			WeaponCfg wpCfg2 = Config.GetWeaponCfg(PlayerSave.Ins.GetWeaponAtlSlot(2).id);
+			WeaponCfg wpCfg2 = Config.GetWeaponCfg(PlayerSave.Ins.GetWeaponAtlSlot((int) WeaponEquipSlot.Secondary).id);
 
 			float rewardByCost2 = (float)wpCfg2.ammoPrice.GetSecureValue<int>() / wpCfg2.techData.magazineSize;
 

@@ -391,7 +391,7 @@ public class InGameController : MonoBehaviour
 
                 // Slot 1 is the weapon held at the start. If no weapon sits in slot 1, the focus
                 // stays None.
-                if(weapon.equipSlot == 1)
+                if(weapon.equipSlot == (int)CydaFen.WeaponEquipSlot.Primary)
                 {
                     startFocusingWeapon = weapon.id;
                 }
@@ -464,7 +464,7 @@ public class InGameController : MonoBehaviour
 
             // The change-weapon button is shown only in normal mode when a second slot holds a
             // weapon.
-            if (curMode == CydaFen.GameMode.Campaign && PlayerSave.Ins.GetWeaponAtlSlot(2) != null)
+            if (curMode == CydaFen.GameMode.Campaign && PlayerSave.Ins.GetWeaponAtlSlot((int)CydaFen.WeaponEquipSlot.Secondary) != null)
             {
                 CombatHUD.Ins.SetShowChangeWeaponButton(true);
             }

@@ -166,8 +166,8 @@ public class WeaponsShop : MonoBehaviour {
 
         // The slot occupants are copied into locals, and the dialog callbacks swap these locals
         // until OK commits them.
-        WeaponSave w1 = PlayerSave.Ins.GetWeaponAtlSlot(1);
-        WeaponSave w2 = PlayerSave.Ins.GetWeaponAtlSlot(2);
+        WeaponSave w1 = PlayerSave.Ins.GetWeaponAtlSlot((int) CydaFen.WeaponEquipSlot.Primary);
+        WeaponSave w2 = PlayerSave.Ins.GetWeaponAtlSlot((int) CydaFen.WeaponEquipSlot.Secondary);
 
         WeaponSave wSelected = PlayerSave.Ins.GetWeaponSave(this.selectedWeaponID);
 
@@ -177,11 +177,11 @@ public class WeaponsShop : MonoBehaviour {
         {
 
             if (w1 != null) {
-                w1.equipSlot = 1;
+                w1.equipSlot = (int) CydaFen.WeaponEquipSlot.Primary;
             }
 
             if (w2 != null) {
-                w2.equipSlot = 2;
+                w2.equipSlot = (int) CydaFen.WeaponEquipSlot.Secondary;
             }
 
             // -1 marks this weapon as not equipped.
@@ -446,9 +446,9 @@ public class WeaponsShop : MonoBehaviour {
                 WeaponSave wSave = PlayerSave.Ins.AddNewWeapon(this.selectedWeaponID);
 
                 // If slot 2 is empty, the new weapon goes straight into it, with no equip prompt.
-                if(PlayerSave.Ins.GetWeaponAtlSlot(2) == null)
+                if(PlayerSave.Ins.GetWeaponAtlSlot((int) CydaFen.WeaponEquipSlot.Secondary) == null)
                 {
-                    wSave.equipSlot = 2;
+                    wSave.equipSlot = (int) CydaFen.WeaponEquipSlot.Secondary;
                     DialogCreator.Ins.CreateDialogOK("Info", "You have successfully bought item");
                     UpdateWeaponItem();
                     OnTouchWeaponItem(this.selectedWeaponID);
@@ -589,7 +589,7 @@ public class WeaponsShop : MonoBehaviour {
         foreach (WeaponCfg cfg in listWeaponCFG)
         {
             // Star 3 is taken as each weapon's highest damage.
-            float val = cfg.GetDmg(3 /* -> max dmg*/);
+            float val = cfg.GetDmg(CydaFen.Const.MAX_UPGRADE_STAR /* -> max dmg*/);
             if (val > max)
             {
                 max = val;
